@@ -1,4 +1,3 @@
-using Pelravo.Game.SceneElements;
 using Pelravo.Helpers;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

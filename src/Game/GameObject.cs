@@ -13,11 +13,11 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 using Pelravo.Graphics;
 using Pelravo.Game;
+using Model = Pelravo.Graphics.Model;
 
 namespace Pelravo.Game
 {

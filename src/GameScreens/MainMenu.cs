@@ -78,8 +78,7 @@ namespace Pelravo.GameScreens
 
         /// <summary>
         /// Set once a level select or multiplayer screen has been pushed, so Run reattaches the
-        /// transition renderer and snaps the style on return. Nothing in this class clears it, so
-        /// this happens every frame after that.
+        /// transition renderer and snaps the style once on return, then clears it.
         /// </summary>
         bool onActivate;
         bool quit;
@@ -334,6 +333,7 @@ namespace Pelravo.GameScreens
                 // scene before the style is snapped.
                 YourGame.MenuGame.Renderer = transitionRenderer;
                 OnActivate();
+                onActivate = false;
             }
 
             // Cleared as soon as it is read, so the jump to the idle menu happens once per

@@ -3,13 +3,11 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Media;
 using Pelravo.Sounds;
 using Pelravo;
 using Pelravo.Levels;
 using Pelravo.Game;
 using Helper = Pelravo.Helpers;
-using Pelravo.Model;
 using Pelravo.Graphics;
 
 namespace Pelravo.GameScreens
@@ -191,10 +189,11 @@ namespace Pelravo.GameScreens
                 case 0: // continue
                     if (Helper.Input.GamePadAJustPressed)
                     {
-                        // This toggles only "paused", even when player two opened the menu and
-                        // p2Paused is the flag that is set. Player two's menu can only be closed
-                        // from Run with that pad's Start.
-                        paused = !paused;
+                        // This clears the flag of the player whose menu it is.
+                        if (paused)
+                            paused = false;
+                        else
+                            p2Paused = false;
                     }
                     break;
 
@@ -547,8 +546,8 @@ namespace Pelravo.GameScreens
                         player.InputActive = false;
 
                         // With T = TransitionTime, the countdown shows "3" below T, "2" below 2T,
-                        // "1" below 3T, and "Go!" from 3T up to 4T. It leaves Starting on the
-                        // first frame at or past 3T, so "Go!" is shown for about one frame.
+                        // "1" below 3T, and "Go!" from 3T up to 4T. It leaves Starting once 4T
+                        // has passed.
                         fadeInTime += BaseGame.ElapsedTimeThisFrameInMs;
 
                         if (fadeInTime < TransitionTime)
@@ -576,9 +575,9 @@ namespace Pelravo.GameScreens
 
                             TextureFont.WriteTextViaCenterPosition(320, 280, "Go!",
                                 textColour, 2f);
-
-                            CurrentGameState = GameState.InProgress;
                         }
+                        else
+                            CurrentGameState = GameState.InProgress;
                     }
                     break;
                 #endregion
@@ -686,9 +685,9 @@ namespace Pelravo.GameScreens
 
                             TextureFont.WriteTextViaCenterPosition(960, 280, "Go!",
                                 textColour, 2f);
-
-                            PlayerTwoState = GameState.InProgress;
                         }
+                        else
+                            PlayerTwoState = GameState.InProgress;
                     }
                     break;
                 #endregion

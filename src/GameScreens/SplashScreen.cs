@@ -88,9 +88,8 @@ namespace Pelravo.GameScreens
                 case GameTransition.FadeOut:
                     time += BaseGame.ElapsedTimeThisFrameInMs;
 
-                    // With time restarted, the fade only begins after another 3000 ms of full
-                    // opacity, then lasts 1000 ms.
-                    alpha = (time - (3.0f * TransitionTime)) / TransitionTime;
+                    // With time restarted, the fade starts at once and lasts 1000 ms.
+                    alpha = time / TransitionTime;
 
                     if (alpha > 0.0f)
                     {

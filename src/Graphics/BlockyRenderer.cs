@@ -6,12 +6,10 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Media;
 using Pelravo.Game;
 using Pelravo.GameScreens;
 using Pelravo.Sounds;
 using Pelravo.Levels;
-using Pelravo.Menus;
 
 namespace Pelravo.Graphics
 {

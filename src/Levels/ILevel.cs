@@ -670,7 +670,7 @@ namespace Pelravo.Levels
             particleRing.CenterPosition = game.Player.Position;
             particleRing.IsActive = true;
 
-            if (game.CurrentGameState == GameState.InProgress || game.CurrentGameState == GameState.OnLevelLoad)
+            if (game.CurrentGameState == GameState.InProgress || game.CurrentGameState == GameState.Starting)
             {
                 // Indexes below numBlocks are blocks, numBlocks is the start and numBlocks + 1 is
                 // the goal, following the order in which Initialise added the collision boxes.

@@ -1,6 +1,7 @@
 using System.IO;
 using Pelravo.Graphics;
 using Pelravo.Helpers;
+using Pelravo.Game;
 using Pelravo.Game.Backgrounds;
 using Pelravo.GameScreens;
 using Pelravo.Sounds;

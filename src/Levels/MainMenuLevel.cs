@@ -2,7 +2,6 @@ using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
-using Pelravo.Content;
 using Pelravo.Game;
 using Pelravo.Graphics;
 using Pelravo.Helpers;

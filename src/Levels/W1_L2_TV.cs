@@ -8,8 +8,6 @@ using Pelravo.Game.Backgrounds;
 using Pelravo.GameScreens;
 using Pelravo.Shaders;
 using Pelravo.Sounds;
-using Pelravo.Tweeners;
-using Pelravo.Game.YourGame;
 
 namespace Pelravo.Levels
 {

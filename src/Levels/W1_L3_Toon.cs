@@ -6,7 +6,6 @@ using Pelravo.Game;
 using Pelravo.Graphics;
 using Microsoft.Xna.Framework;
 using Pelravo.Sounds;
-using Pelravo.Physics;
 using Pelravo.Shaders;
 
 namespace Pelravo.Levels

@@ -7,7 +7,6 @@ using Pelravo.Sounds;
 using Pelravo.Shaders;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Pelravo.Physics;
 
 namespace Pelravo.Levels
 {

@@ -6,7 +6,6 @@ using Pelravo.Helpers;
 using Pelravo.Sounds;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Pelravo.Players;
 using Pelravo.Shaders;
 
 namespace Pelravo.Levels

@@ -308,7 +308,7 @@ namespace Pelravo.Levels
             particleRing.CenterPosition = game.Player.Position;
             particleRing.IsActive = true;
 
-            if (game.CurrentGameState == GameState.InProgress || game.CurrentGameState == GameState.TransitionIn)
+            if (game.CurrentGameState == GameState.InProgress || game.CurrentGameState == GameState.Starting)
             {
                 if (index < numBlocks)
                 {
@@ -334,7 +334,7 @@ namespace Pelravo.Levels
                     LastBounceIndex = index;
 
                     //not last bounce and block coloured
-                    if (blockTypes[index] != BlockType.Normal && index != lastBouncedIndex)
+                    if (blockTypes[index] != BlockType.One && index != lastBouncedIndex)
                     {
                         combo++;
                         MultiplierRing += 1;
@@ -342,7 +342,7 @@ namespace Pelravo.Levels
                     }
 
                     //not last bounce and block completely clean...
-                    else if (blockTypes[index] == BlockType.Normal && index != lastBouncedIndex && !beenJumpedOn[index])
+                    else if (blockTypes[index] == BlockType.One && index != lastBouncedIndex && !beenJumpedOn[index])
                     {
                         combo++;
                         MultiplierRing += 1;

@@ -2,7 +2,6 @@ using System.IO;
 using Pelravo.Game;
 using Pelravo.Graphics;
 using Pelravo.Helpers;
-using Pelravo.Physics;
 using Pelravo.Shaders;
 using Pelravo.Game.Backgrounds;
 using Microsoft.Xna.Framework;

@@ -31,7 +31,7 @@ namespace Pelravo.Levels
             scaleFactor = 1.5f;
             numBlocks = 24;
 
-            instancedModel = Game.BaseGame.Content.Load<InstancedModel>(System.IO.Path.Combine(Directories.ContentDirectory, "rounded_cube"));
+            instancedModel = Pelravo.Game.BaseGame.Content.Load<InstancedModel>(System.IO.Path.Combine(Directories.ContentDirectory, "rounded_cube"));
 
 
             PreTint = new Vector4(1.0f, 1.0f, 0f, 0.45f);
@@ -94,8 +94,8 @@ namespace Pelravo.Levels
             for (int i = 0; i < 8; i++)
             {
                 // Indices i * 3 and i * 3 + 2 are the outer blocks of row i.
-                instances[i * 3].PositionZ += (SlowSpeed * Game.BaseGame.ElapsedTimeThisFrameInMs);
-                instances[i * 3 + 2].PositionZ += (SlowSpeed * Game.BaseGame.ElapsedTimeThisFrameInMs);
+                instances[i * 3].PositionZ += (SlowSpeed * Pelravo.Game.BaseGame.ElapsedTimeThisFrameInMs);
+                instances[i * 3 + 2].PositionZ += (SlowSpeed * Pelravo.Game.BaseGame.ElapsedTimeThisFrameInMs);
 
                 // The block is set to -420 exactly, so any distance past 300 in that frame is
                 // dropped.
@@ -109,7 +109,7 @@ namespace Pelravo.Levels
             {
                 // The middle block of each row runs the opposite way and wraps from -420 back to
                 // 300.
-                instances[i * 3 + 1].PositionZ -= (SlowSpeed * Game.BaseGame.ElapsedTimeThisFrameInMs);
+                instances[i * 3 + 1].PositionZ -= (SlowSpeed * Pelravo.Game.BaseGame.ElapsedTimeThisFrameInMs);
                 if (instances[i * 3 + 1].PositionZ < -420)
                     instances[i * 3 + 1].PositionZ = 300;
             }

@@ -12,15 +12,12 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 using Pelravo.Game;
 using Pelravo.Graphics;
-using Pelravo.Useful;
 using Pelravo.Sounds;
 using Pelravo.Helpers;
-using Pelravo.Input;
 using Pelravo.Game.Backgrounds;
 using Pelravo.Shaders;
 using System.IO;

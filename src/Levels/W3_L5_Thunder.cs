@@ -13,7 +13,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 namespace Pelravo.Levels
@@ -57,7 +56,7 @@ namespace Pelravo.Levels
             scaleFactor = 1.5f;
             // The lightning covers the top half of the screen, centred horizontally: at a width of
             // 1280 it starts at x 320 and is 640 wide.
-            DestLightning = new Rectangle((int)(0.25f * Game.BaseGame.Width), 0, (int)(0.5f * Game.BaseGame.Width), (int)(0.5f * Game.BaseGame.Height));
+            DestLightning = new Rectangle((int)(0.25f * Pelravo.Game.BaseGame.Width), 0, (int)(0.5f * Pelravo.Game.BaseGame.Width), (int)(0.5f * Pelravo.Game.BaseGame.Height));
 
             numBlocks = 43;
             BlockTintIndex = new int[numBlocks];
@@ -69,7 +68,7 @@ namespace Pelravo.Levels
                 BlockTintIndex[i] = 1;
             }
 
-            instancedModel = Game.BaseGame.Content.Load<Graphics.InstancedModel>(System.IO.Path.Combine(Helpers.Directories.ContentDirectory, "rounded_cube"));
+            instancedModel = Pelravo.Game.BaseGame.Content.Load<Graphics.InstancedModel>(System.IO.Path.Combine(Helpers.Directories.ContentDirectory, "rounded_cube"));
             // Shade 1 starts as PreTint and shade 2 as PreTint2; all four tints share alpha 0.85.
             PreTint = new Vector4(0.52f, 0.5f, 0.51f, 0.85f);
             PreTint2 = new Vector4(0.77f, 0.8f, 0.81f, 0.85f);
@@ -235,7 +234,7 @@ namespace Pelravo.Levels
             particleRing.IsActive = true;
             // Scoring and the shade rule run only while play is in progress, so collisions after a
             // win or loss change nothing but the ring.
-            if (game.CurrentGameState == GameScreens.GameState.InProgress || game.CurrentGameState == GameScreens.GameState.Normal)
+            if (game.CurrentGameState == GameScreens.GameState.InProgress || game.CurrentGameState == GameScreens.GameState.Starting)
             {
                 if (index < numBlocks)
                 {
@@ -272,14 +271,14 @@ namespace Pelravo.Levels
 
                     // A block whose type is not Zero steps down one level instead of being
                     // coloured, and each step still grows the combo.
-                    if (blockTypes[index] != BlockType.Zero && index != lastBouncedIndex)
+                    if (blockTypes[index] != BlockType.One && index != lastBouncedIndex)
                     {
                         //move type left.
                         combo++;
                         MultiplierRing++;
                         BlockTypeDecrement(index);
                     }
-                    else if (blockTypes[index] == BlockType.Zero && index != lastBouncedIndex && beenJumpedOn[index] == false)
+                    else if (blockTypes[index] == BlockType.One && index != lastBouncedIndex && beenJumpedOn[index] == false)
                     {
                         //coloured the block
                         combo++;
@@ -300,7 +299,7 @@ namespace Pelravo.Levels
                         }
                         // Points scale with the multiplier: a multiplier of 1.5 adds 150, and 0.25
                         // adds 25.
-                        score += (int)(Math.Round(Multiplier * 100));
+                        score += (int)(Math.Round(Multiplier * 100f));
                     }
                     else
                     {
@@ -372,7 +371,7 @@ namespace Pelravo.Levels
             {
                 // Fade time advances in Render, so it follows rendered frames rather than Update
                 // calls.
-                currentLightningTime += Game.BaseGame.ElapsedTimeThisFrameInMs;
+                currentLightningTime += Pelravo.Game.BaseGame.ElapsedTimeThisFrameInMs;
                 float percentTime = (float)currentLightningTime / (float)LightningTime;
                 if (percentTime > 1)
                 {

@@ -32,7 +32,7 @@ namespace Pelravo.Levels
             scaleFactor = 1.0f;
             numBlocks = 28;
 
-            instancedModel = Game.BaseGame.Content.Load<InstancedModel>(System.IO.Path.Combine(Directories.ContentDirectory, "rounded_cube"));
+            instancedModel = Pelravo.Game.BaseGame.Content.Load<InstancedModel>(System.IO.Path.Combine(Directories.ContentDirectory, "rounded_cube"));
 
 
             PreTint = new Vector4(1.0f, 1.0f, 1.0f, 0.5f);
@@ -107,7 +107,7 @@ namespace Pelravo.Levels
 
         public override void Update()
         {
-            currentTheta += SlowSpeed * Game.BaseGame.ElapsedTimeThisFrameInMs;
+            currentTheta += SlowSpeed * Pelravo.Game.BaseGame.ElapsedTimeThisFrameInMs;
             // A single subtraction is enough while one frame adds less than 360 degrees.
             if (currentTheta >= 360.0f)
             {

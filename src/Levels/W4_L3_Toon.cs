@@ -8,7 +8,6 @@ using System.IO;
 using Pelravo.Game.Backgrounds;
 using Pelravo.Sounds;
 using Pelravo.Shaders;
-using Pelravo.Game.YourGame;
 
 namespace Pelravo.Levels
 {

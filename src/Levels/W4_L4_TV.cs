@@ -5,7 +5,6 @@ using Pelravo.Graphics;
 using Pelravo.Helpers;
 using Pelravo.Sounds;
 using Microsoft.Xna.Framework;
-using Pelravo.Players;
 using Pelravo.Shaders;
 
 namespace Pelravo.Levels

@@ -193,7 +193,7 @@ namespace Pelravo.Levels
             particleRing.CenterPosition = game.Player.Position;
             particleRing.IsActive = true;
 
-            if (game.CurrentGameState == GameState.InProgress || game.CurrentGameState == GameState.TransitionIn)
+            if (game.CurrentGameState == GameState.InProgress || game.CurrentGameState == GameState.Starting)
             {
                 if (index < numBlocks)
                 {
@@ -218,7 +218,7 @@ namespace Pelravo.Levels
                     LastBounceIndex = index;
 
                     //not last bounce and block coloured
-                    if (blockTypes[index] != BlockType.Normal && index != lastBouncedIndex)
+                    if (blockTypes[index] != BlockType.One && index != lastBouncedIndex)
                     {
                         combo++;
                         MultiplierRing += 1;
@@ -226,7 +226,7 @@ namespace Pelravo.Levels
                     }
 
                     //not last bounce and block completely clean...
-                    else if (blockTypes[index] == BlockType.Normal && index != lastBouncedIndex && !beenJumpedOn[index])
+                    else if (blockTypes[index] == BlockType.One && index != lastBouncedIndex && !beenJumpedOn[index])
                     {
                         combo++;
                         MultiplierRing += 1;

@@ -1,10 +1,10 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Pelravo.Content;
 using Pelravo.Graphics;
 using Pelravo.Helpers;
 using Pelravo.Game;
 using System.IO;
+using Model = Microsoft.Xna.Framework.Graphics.Model;
 
 namespace Pelravo.Shaders
 {

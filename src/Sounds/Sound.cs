@@ -82,7 +82,7 @@ namespace Pelravo.Sounds
             defaultSounds.SetVolume(GameSettings.Default.Volume);
             loopableSounds.SetVolume(0);
             Play(sound.ToString());
-            if (sound == SoundFiles.BadgerTitle)
+            if (sound == SoundFiles.Pelravo)
             {
                 PlayingTitleTrack = true;
             }

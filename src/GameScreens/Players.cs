@@ -1,0 +1,12 @@
+/*
+ * Numbers the players from 1, as the settings and rumble calls take them. Declared here, not as
+ * Pelravo.Players, so that a namespace of that name can never shadow it.
+ */
+namespace Pelravo.GameScreens
+{
+    public enum Players
+    {
+        PlayerOne = 1,
+        PlayerTwo = 2,
+    }
+}

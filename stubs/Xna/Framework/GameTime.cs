@@ -1,0 +1,87 @@
+/*
+ * Stand-in for XNA Framework 3.1: GameTime, the timing snapshot handed to Update and Draw. It only
+ * holds the values the game loop gives it.
+ */
+using System;
+
+namespace Microsoft.Xna.Framework
+{
+    /// <summary>
+    /// Game and real time at one frame.
+    /// </summary>
+    public class GameTime
+    {
+        private TimeSpan totalRealTime;
+        private TimeSpan elapsedRealTime;
+        private TimeSpan totalGameTime;
+        private TimeSpan elapsedGameTime;
+        private bool isRunningSlowly;
+
+        /// <summary>
+        /// A snapshot with every time zero.
+        /// </summary>
+        public GameTime()
+        {
+        }
+
+        /// <summary>
+        /// A snapshot with the given times, not running slowly.
+        /// </summary>
+        public GameTime(TimeSpan totalRealTime, TimeSpan elapsedRealTime, TimeSpan totalGameTime, TimeSpan elapsedGameTime)
+            : this(totalRealTime, elapsedRealTime, totalGameTime, elapsedGameTime, false)
+        {
+        }
+
+        /// <summary>
+        /// A snapshot with the given times.
+        /// </summary>
+        public GameTime(TimeSpan totalRealTime, TimeSpan elapsedRealTime, TimeSpan totalGameTime, TimeSpan elapsedGameTime, bool isRunningSlowly)
+        {
+            this.totalRealTime = totalRealTime;
+            this.elapsedRealTime = elapsedRealTime;
+            this.totalGameTime = totalGameTime;
+            this.elapsedGameTime = elapsedGameTime;
+            this.isRunningSlowly = isRunningSlowly;
+        }
+
+        /// <summary>
+        /// Game time since the last update.
+        /// </summary>
+        public TimeSpan ElapsedGameTime
+        {
+            get { return elapsedGameTime; }
+        }
+
+        /// <summary>
+        /// Game time since the game started.
+        /// </summary>
+        public TimeSpan TotalGameTime
+        {
+            get { return totalGameTime; }
+        }
+
+        /// <summary>
+        /// Clock time since the last frame.
+        /// </summary>
+        public TimeSpan ElapsedRealTime
+        {
+            get { return elapsedRealTime; }
+        }
+
+        /// <summary>
+        /// Clock time since the game started.
+        /// </summary>
+        public TimeSpan TotalRealTime
+        {
+            get { return totalRealTime; }
+        }
+
+        /// <summary>
+        /// True when the loop has fallen behind the clock.
+        /// </summary>
+        public bool IsRunningSlowly
+        {
+            get { return isRunningSlowly; }
+        }
+    }
+}
