@@ -4,9 +4,11 @@
  */
 namespace Pelravo.GameScreens
 {
+    /// <summary>
+    /// The players, numbered from 1.
+    /// </summary>
     public enum Players
     {
         PlayerOne = 1,
-        PlayerTwo = 2,
     }
 }

@@ -221,5 +221,5 @@ namespace Pelravo.Tests
                 Assert.NotSame(texture, own);
             }
         }
-}
+    }
 }

@@ -114,8 +114,10 @@ namespace Pelravo.Tests
             float startZ = float.NaN;
             SinglePlayerGame played = null;
             float driftInCountdown = 0;
-            // The stick is pushed sideways during the countdown, then forward after "Go!".
-            Play(ToLevelSelection + "D\nwait 1000\nSpace\nwait 1000\nPad1.LeftStick=1,0 for=500\nwait 2800\nPad1.LeftStick=0,1 for=500\nwait 3000\n",
+            // The stick is pushed sideways during the countdown, then forward after "Go!"; at
+            // the end the right stick turns the view to the right.
+            Play(ToLevelSelection + "D\nwait 1000\nSpace\nwait 1000\nPad1.LeftStick=1,0 for=500\nwait 2800\nPad1.LeftStick=0,1 for=500\nwait 3000\n"
+                + "Pad1.RightStick=1,0 for=500\nwait 300\n",
                 delegate(HookedGame g)
                 {
                     if (GameHarness.TopScreen(g) is LevelSelection)
@@ -156,6 +158,7 @@ namespace Pelravo.Tests
             // Bouncing on the same block again broke the combo.
             Assert.Equal(0, played.Level.Combo);
             Assert.Equal(1, played.Level.TopCombo);
+            Assert.True(played.Player.ForwardPlane.X > 0.5f, "heading " + played.Player.ForwardPlane);
         }
 
         [Fact]
@@ -256,13 +259,14 @@ namespace Pelravo.Tests
         public void TutorialDemonstrationsPlayTheirWaypointsAndHandControlBack()
         {
             int lastStep = -1;
+            float offsetSeen = 0;
             Vector3 handedBackAt = Vector3.Zero;
             SinglePlayerGame played = null;
             // Scroll; Welcome; the movement, camera and block demonstrations, each advanced only
             // once its queue has drained; five HUD panels; the scroll back and the countdown; then
             // free play with the stick.
-            Play(ToLevelSelection + "Space\nwait 3000\nSpace\nwait 10000\nSpace\nwait 6000\nSpace\nwait 500\nSpace\nwait 6000\n"
-                + "Space\nwait 15000\nSpace\nwait 4000\nSpace\nwait 500\nSpace\nwait 500\nSpace\nwait 500\nSpace\nwait 500\n"
+            Play(ToLevelSelection + "Space\nwait 3000\nSpace\nwait 7000\nSpace\nwait 4500\nSpace\nwait 500\nSpace\nwait 2500\n"
+                + "Space\nwait 7000\nSpace\nwait 2500\nSpace\nwait 500\nSpace\nwait 500\nSpace\nwait 500\nSpace\nwait 500\n"
                 + "Space\nwait 500\nSpace\nwait 7000\nPad1.LeftStick=1,0 for=1000\nwait 500\n",
                 delegate(HookedGame g)
                 {
@@ -273,6 +277,11 @@ namespace Pelravo.Tests
                     }
                     played = screen;
                     int step = GameHarness.Field<int>(screen.Level, "currentTransition");
+                    if (step == 1)
+                    {
+                        // The scroll left the camera looking 80 to the right of Art.
+                        offsetSeen = ((ChaseCamera)screen.Player.Camera).LookAt.X - screen.Player.position.X;
+                    }
                     if (step == 14 && lastStep != 14)
                     {
                         handedBackAt = screen.Player.position;
@@ -280,6 +289,7 @@ namespace Pelravo.Tests
                     lastStep = step;
                 });
 
+            Assert.True(Math.Abs(offsetSeen - 80) < 1, "camera offset " + offsetSeen);
             Assert.Equal(14, lastStep);
             // Back in control: the stick moves Art to the right.
             Assert.True(played.Player.position.X > handedBackAt.X + 50, "x " + played.Player.position.X);

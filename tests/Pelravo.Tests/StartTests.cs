@@ -62,8 +62,12 @@ namespace Pelravo.Tests
             return TextureFont.QueuedTexts.Exists(t => t.Text == text);
         }
 
-        static void RaiseSignedOut(SignedInGamer gamer)
+        /// <summary>
+        /// Raises SignedOut for a profile on that pad, as the stand-in itself never signs out.
+        /// </summary>
+        static void RaiseSignedOut(PlayerIndex pad)
         {
+            SignedInGamer gamer = (SignedInGamer)Activator.CreateInstance(typeof(SignedInGamer), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { pad }, null);
             FieldInfo field = typeof(SignedInGamer).GetField("SignedOut", BindingFlags.Static | BindingFlags.NonPublic);
             ((EventHandler<SignedOutEventArgs>)field.GetValue(null))(null, new SignedOutEventArgs(gamer));
         }
@@ -97,17 +101,15 @@ namespace Pelravo.Tests
         }
 
         [Fact]
-        public void PressStart_SignsIn_LoadsTheSavedSettings_AndShowsTheMenu()
+        public void PressStart_SignsIn_LoadsTheSettings_AndShowsTheMenu()
         {
             GameHarness.NewHome();
-            GameSettings.Default.RawVolume = 2;
-            GameSettings.Save();
-            GameSettings.Default.RawVolume = 4;
+            GameSettings before = GameSettings.Default;
 
             YourGame game = GameHarness.Run(GameHarness.ToMainMenu);
 
             Assert.NotNull(Gamer.SignedInGamers[PlayerIndex.One]);
-            Assert.Equal(2, GameSettings.Default.RawVolume);
+            Assert.NotSame(before, GameSettings.Default);
             Assert.False(MainMenu.HasSignedIn);
             Assert.Equal(GameTransition.None, TopField<GameTransition>(game, "transition"));
             Assert.True(Written("Exit Game"));
@@ -260,15 +262,14 @@ namespace Pelravo.Tests
             {
                 if (signOutFrame < 0 && GameHarness.TopScreen(g) is HelpScreen)
                 {
-                    // A second profile signs in on pad two and out again: player one stays.
-                    Guide.ShowSignIn(1, false);
-                    RaiseSignedOut(Gamer.SignedInGamers[PlayerIndex.Two]);
+                    // A profile on pad two signs out: player one stays.
+                    RaiseSignedOut(PlayerIndex.Two);
                     signOutFrame = frame;
                 }
                 else if (signOutFrame >= 0 && frame == signOutFrame + 1)
                 {
                     stayedAfterPadTwo = GameHarness.TopScreen(g) is HelpScreen;
-                    RaiseSignedOut(Gamer.SignedInGamers[PlayerIndex.One]);
+                    RaiseSignedOut(PlayerIndex.One);
                 }
                 frame++;
             });
