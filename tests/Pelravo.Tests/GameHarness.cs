@@ -1,11 +1,13 @@
 /*
- * Runs the game as Program starts it, on scripted input lines, with its saved files under a fresh
- * home folder, and reads the private state that the tests check.
+ * Runs the game as Program starts it, on scripted input lines (optionally with a hook after each
+ * Update), with its saved files under a fresh home folder, and reads the private state that the
+ * tests check.
  */
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Pelravo.GameScreens;
 
@@ -37,8 +39,23 @@ namespace Pelravo.Tests
         /// </summary>
         public static YourGame Run(string script)
         {
+            return Run(script, new YourGame());
+        }
+
+        /// <summary>
+        /// Runs a new game on the given input lines, calling tick (if not null) after each Update.
+        /// </summary>
+        public static HookedGame Run(string script, Action<HookedGame> tick)
+        {
+            return Run(script, new HookedGame(tick));
+        }
+
+        /// <summary>
+        /// Runs the given game, a test's own subclass, on the given input lines.
+        /// </summary>
+        public static T Run<T>(string script, T game) where T : YourGame
+        {
             Console.SetIn(new StringReader(script));
-            YourGame game = new YourGame();
             game.Run();
             return game;
         }
@@ -74,6 +91,34 @@ namespace Pelravo.Tests
         public static void SetPaid(bool paid)
         {
             typeof(Guide).GetField("trialMode", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, !paid);
+        }
+    }
+
+    /// <summary>
+    /// YourGame with a hook that runs after each Update, before the screens run in Draw.
+    /// </summary>
+    class HookedGame : YourGame
+    {
+        readonly Action<HookedGame> tick;
+
+        /// <summary>
+        /// A game that calls tick, unless it is null, after each Update.
+        /// </summary>
+        public HookedGame(Action<HookedGame> tick)
+        {
+            this.tick = tick;
+        }
+
+        /// <summary>
+        /// Updates the game, then calls the hook.
+        /// </summary>
+        protected override void Update(GameTime gameTime)
+        {
+            base.Update(gameTime);
+            if (tick != null)
+            {
+                tick(this);
+            }
         }
     }
 }

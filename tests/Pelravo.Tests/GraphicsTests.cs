@@ -34,21 +34,6 @@ namespace Pelravo.Tests
             return p.GetValueMatrixArray(p.Elements.Count);
         }
 
-        /// <summary>
-        /// Records the platform's technique every frame while the menu runs through its renderers.
-        /// </summary>
-        class MenuGame : YourGame
-        {
-            public HashSet<string> Techniques = new HashSet<string>();
-
-            protected override void Update(GameTime gameTime)
-            {
-                base.Update(gameTime);
-                if (YourGame.MenuGame != null)
-                    Techniques.Add(PartEffect(YourGame.MenuGame.Level).CurrentTechnique.Name);
-            }
-        }
-
         [Fact]
         public void MenuRenderersHandTheirTechniquesAndInstancesToTheParts()
         {
@@ -56,13 +41,17 @@ namespace Pelravo.Tests
             string script = GameHarness.ToMainMenu;
             for (int i = 0; i < 6; i++)
                 script += "S\nwait 1000\n";
-            Console.SetIn(new System.IO.StringReader(script));
-            MenuGame game = new MenuGame();
-            game.Run();
+            // Records the platform's technique every frame while the menu runs through its renderers.
+            HashSet<string> techniques = new HashSet<string>();
+            GameHarness.Run(script, delegate(HookedGame g)
+            {
+                if (YourGame.MenuGame != null)
+                    techniques.Add(PartEffect(YourGame.MenuGame.Level).CurrentTechnique.Name);
+            });
 
             // Seven entries, seven renderers: between them every technique reaches the platform.
             foreach (string name in Enum.GetNames(typeof(RenderingTechnique)))
-                Assert.Contains(name, game.Techniques);
+                Assert.Contains(name, techniques);
 
             ILevel level = YourGame.MenuGame.Level;
             Effect platform = PartEffect(level);
@@ -132,7 +121,6 @@ namespace Pelravo.Tests
         public void EveryLevelRunsAndHandsItsBlocksToTheParts()
         {
             GameHarness.NewHome();
-            Console.SetIn(new System.IO.StringReader("wait 9000\nwait 20000\n"));
             LevelsGame game = new LevelsGame();
             Func<ILevel>[] levels = { () => new TutorialLevel(), () => new W1_L1_Neon(), () => new W1_L2_TV(),
                 () => new W1_L3_Toon(), () => new W2_L1_Sketch(), () => new W2_L2_Neon(), () => new W2_L3_Toon(),
@@ -150,7 +138,7 @@ namespace Pelravo.Tests
                 Func<MultiPlayerLevel> make = duel;
                 game.Levels.Enqueue(() => new MultiPlayerGame(make()));
             }
-            game.Run();
+            GameHarness.Run("wait 9000\nwait 20000\n", game);
 
             Assert.Equal(levels.Length + duels.Length, game.Checked.Count);
         }
@@ -187,9 +175,7 @@ namespace Pelravo.Tests
             GameHarness.NewHome();
             // The camera swing, Continue on the first message, the walk, Continue again; the
             // second walk lands on a block of the same shade, and the storm has passed by the end.
-            Console.SetIn(new System.IO.StringReader("wait 12000\nSpace\nwait 10000\nSpace\nwait 10000\n"));
-            StormGame game = new StormGame();
-            game.Run();
+            StormGame game = GameHarness.Run("wait 12000\nSpace\nwait 10000\nSpace\nwait 10000\n", new StormGame());
 
             Assert.True(game.SawLightning);
             ThunderBackground storm = (ThunderBackground)game.Screen.Background;

@@ -3,8 +3,6 @@
  * pad; player two joining and a match where each pad pauses and steers its own player), then the
  * edge rules: a JustPressed fires once per press, and CurrentPlayer picks the pad.
  */
-using System;
-using System.IO;
 using Microsoft.Xna.Framework;
 using Pelravo.Game;
 using Pelravo.GameScreens;
@@ -15,32 +13,6 @@ namespace Pelravo.Tests
 {
     public class InputTests
     {
-        /// <summary>
-        /// YourGame with a hook that runs after each Update, before the screens run in Draw.
-        /// </summary>
-        class HookedGame : YourGame
-        {
-            public Action<HookedGame> Tick;
-
-            protected override void Update(GameTime gameTime)
-            {
-                base.Update(gameTime);
-                if (Tick != null)
-                {
-                    Tick(this);
-                }
-            }
-        }
-
-        static HookedGame Play(string script, Action<HookedGame> tick)
-        {
-            Console.SetIn(new StringReader(script));
-            HookedGame game = new HookedGame();
-            game.Tick = tick;
-            game.Run();
-            return game;
-        }
-
         [Fact]
         public void Menus_AnswerKeyboardAndPad()
         {
@@ -61,7 +33,7 @@ namespace Pelravo.Tests
             GameHarness.NewHome();
             bool joined = false;
             Vector3 start1 = Vector3.Zero, start2 = Vector3.Zero;
-            HookedGame game = Play(GameHarness.ToMainMenu + "S\nS\nSpace\nwait 4000\nPad2.Start\nwait 1500\nSpace\nwait 5000\n" +
+            HookedGame game = GameHarness.Run(GameHarness.ToMainMenu + "S\nS\nSpace\nwait 4000\nPad2.Start\nwait 1500\nSpace\nwait 5000\n" +
                 "Pad2.LeftStick=1,0 for=1000\nPad2.Start\n", delegate(HookedGame g)
             {
                 MultiPlayerGame match = GameHarness.TopScreen(g) as MultiPlayerGame;
@@ -94,7 +66,7 @@ namespace Pelravo.Tests
         {
             GameHarness.NewHome();
             int space = 0, stickDown = 0, padOneA = 0, padTwoA = 0;
-            Play("wait 300\nSpace for=500\nPad1.LeftStick=0,-1 for=500\nPad2.A for=500\n", delegate(HookedGame g)
+            GameHarness.Run("wait 300\nSpace for=500\nPad1.LeftStick=0,-1 for=500\nPad2.A for=500\n", delegate(HookedGame g)
             {
                 if (Input.KeyboardSpaceJustPressed)
                     space++;

@@ -5,7 +5,6 @@
  */
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Microsoft.Xna.Framework;
 using Pelravo.Game;
 using Pelravo.Game.Backgrounds;
@@ -19,36 +18,9 @@ namespace Pelravo.Tests
     public class PlayerTests
     {
         /// <summary>
-        /// YourGame with a hook that runs after each Update, before the screens run in Draw.
-        /// </summary>
-        class HookedGame : YourGame
-        {
-            public Action<HookedGame> Tick;
-
-            protected override void Update(GameTime gameTime)
-            {
-                base.Update(gameTime);
-                if (Tick != null)
-                {
-                    Tick(this);
-                }
-            }
-        }
-
-        /// <summary>
         /// From the main menu to the level selection, with the tutorial selected.
         /// </summary>
         const string ToLevelSelection = GameHarness.ToMainMenu + "Space\nwait 6000\n";
-
-        static HookedGame Play(string script, Action<HookedGame> tick)
-        {
-            GameHarness.NewHome();
-            Console.SetIn(new StringReader(script));
-            HookedGame game = new HookedGame();
-            game.Tick = tick;
-            game.Run();
-            return game;
-        }
 
         /// <summary>
         /// Marks the levels before 'level' completed, so the worlds up to its own are open.
@@ -82,10 +54,11 @@ namespace Pelravo.Tests
         [Fact]
         public void MenuBallBouncesOnItsPlatformByItself()
         {
+            GameHarness.NewHome();
             int landings = 0;
             float lowest = float.MaxValue, highest = float.MinValue;
             bool wasOnGround = false;
-            Play(GameHarness.ToMainMenu + "wait 4000\n", delegate(HookedGame g)
+            GameHarness.Run(GameHarness.ToMainMenu + "wait 4000\n", delegate(HookedGame g)
             {
                 if (!(GameHarness.TopScreen(g) is MainMenu))
                 {
@@ -109,6 +82,7 @@ namespace Pelravo.Tests
         [Fact]
         public void LevelCountsDownThenArtMovesLandsScoresAndARepeatBreaksTheCombo()
         {
+            GameHarness.NewHome();
             bool lockedInCountdown = false, openAfter = false;
             int highestRing = 0;
             float startZ = float.NaN;
@@ -116,7 +90,7 @@ namespace Pelravo.Tests
             float driftInCountdown = 0;
             // The stick is pushed sideways during the countdown, then forward after "Go!"; at
             // the end the right stick turns the view to the right.
-            Play(ToLevelSelection + "D\nwait 1000\nSpace\nwait 1000\nPad1.LeftStick=1,0 for=500\nwait 2800\nPad1.LeftStick=0,1 for=500\nwait 3000\n"
+            GameHarness.Run(ToLevelSelection + "D\nwait 1000\nSpace\nwait 1000\nPad1.LeftStick=1,0 for=500\nwait 2800\nPad1.LeftStick=0,1 for=500\nwait 3000\n"
                 + "Pad1.RightStick=1,0 for=500\nwait 300\n",
                 delegate(HookedGame g)
                 {
@@ -164,12 +138,13 @@ namespace Pelravo.Tests
         [Fact]
         public void GoalWinsOnlyWithMoreThanSixtyPercentColoured()
         {
+            GameHarness.NewHome();
             bool tooEarly = false;
             int total = -1;
             int next = -1;
             bool wasOnGround = false;
             SinglePlayerGame played = null;
-            Play(ToLevelSelection + "D\nwait 1000\nSpace\nwait 4300\nwait 20000\nSpace\nwait 500\n",
+            GameHarness.Run(ToLevelSelection + "D\nwait 1000\nSpace\nwait 4300\nwait 20000\nSpace\nwait 500\n",
                 delegate(HookedGame g)
                 {
                     if (GameHarness.TopScreen(g) is LevelSelection)
@@ -218,10 +193,11 @@ namespace Pelravo.Tests
         [Fact]
         public void FallingOffLosesRetryRestartsAndQuitReturnsToLevelSelection()
         {
+            GameHarness.NewHome();
             bool retried = false;
             int losses = 0;
             GameState last = GameState.Starting;
-            HookedGame run = Play(ToLevelSelection + "D\nwait 1000\nSpace\nwait 6000\nSpace\nwait 6000\nM\nwait 500\n",
+            HookedGame run = GameHarness.Run(ToLevelSelection + "D\nwait 1000\nSpace\nwait 6000\nSpace\nwait 6000\nM\nwait 500\n",
                 delegate(HookedGame g)
                 {
                     if (GameHarness.TopScreen(g) is LevelSelection)
@@ -258,6 +234,7 @@ namespace Pelravo.Tests
         [Fact]
         public void TutorialDemonstrationsPlayTheirWaypointsAndHandControlBack()
         {
+            GameHarness.NewHome();
             int lastStep = -1;
             float offsetSeen = 0;
             Vector3 handedBackAt = Vector3.Zero;
@@ -265,7 +242,7 @@ namespace Pelravo.Tests
             // Scroll; Welcome; the movement, camera and block demonstrations, each advanced only
             // once its queue has drained; five HUD panels; the scroll back and the countdown; then
             // free play with the stick.
-            Play(ToLevelSelection + "Space\nwait 3000\nSpace\nwait 7000\nSpace\nwait 4500\nSpace\nwait 500\nSpace\nwait 2500\n"
+            GameHarness.Run(ToLevelSelection + "Space\nwait 3000\nSpace\nwait 7000\nSpace\nwait 4500\nSpace\nwait 500\nSpace\nwait 2500\n"
                 + "Space\nwait 7000\nSpace\nwait 2500\nSpace\nwait 500\nSpace\nwait 500\nSpace\nwait 500\nSpace\nwait 500\n"
                 + "Space\nwait 500\nSpace\nwait 7000\nPad1.LeftStick=1,0 for=1000\nwait 500\n",
                 delegate(HookedGame g)
@@ -298,6 +275,7 @@ namespace Pelravo.Tests
         [Fact]
         public void ThunderLandingOnAnotherBlockOfTheSameShadeLoses()
         {
+            GameHarness.NewHome();
             // Blocks 15, 16, 17 and 12 have shades 1, 2, 1 and 1.
             int[] path = { 15, 16, 17, 12 };
             int next = -1;
@@ -305,7 +283,7 @@ namespace Pelravo.Tests
             GameState afterThird = GameState.Lost;
             bool anger = false;
             SinglePlayerGame played = null;
-            Play(ToLevelSelection + "S\nwait 800\nS\nwait 800\nD\nwait 800\nD\nwait 800\nD\nwait 800\nD\nwait 800\nSpace\nwait 8000\n",
+            GameHarness.Run(ToLevelSelection + "S\nwait 800\nS\nwait 800\nD\nwait 800\nD\nwait 800\nD\nwait 800\nD\nwait 800\nSpace\nwait 8000\n",
                 delegate(HookedGame g)
                 {
                     if (GameHarness.TopScreen(g) is LevelSelection)
@@ -357,12 +335,13 @@ namespace Pelravo.Tests
         [Fact]
         public void TwoPlayersClaimStealRespawnAndTheLargerShareWins()
         {
+            GameHarness.NewHome();
             float p2StartZ = float.NaN;
             bool p1Claimed = false, p2Stole = false, respawned = false;
             int phase = 0;
             bool wasOnGround1 = false, wasOnGround2 = false;
             MultiPlayerGame played = null;
-            Play(GameHarness.ToMainMenu + "S\nwait 300\nS\nwait 300\nSpace\nwait 4000\nPad2.Start\nwait 2000\nSpace\nwait 5000\n"
+            GameHarness.Run(GameHarness.ToMainMenu + "S\nwait 300\nS\nwait 300\nSpace\nwait 4000\nPad2.Start\nwait 2000\nSpace\nwait 5000\n"
                 + "Pad2.LeftStick=0,1 for=400\nwait 110000\n",
                 delegate(HookedGame g)
                 {
@@ -466,6 +445,7 @@ namespace Pelravo.Tests
         [Fact]
         public void EachLandingIsReportedOnceAndBouncesStraightOff()
         {
+            GameHarness.NewHome();
             // Blocks 0, 1 and 2 once each, then Art stays on block 2. A landing reported twice
             // would break the combo before the third block.
             int next = -1;
@@ -474,7 +454,7 @@ namespace Pelravo.Tests
             bool roseAfterEachLanding = true;
             float topAtLanding = 0;
             SinglePlayerGame played = null;
-            Play(ToLevelSelection + "D\nwait 1000\nSpace\nwait 4300\nwait 4000\n",
+            GameHarness.Run(ToLevelSelection + "D\nwait 1000\nSpace\nwait 4300\nwait 4000\n",
                 delegate(HookedGame g)
                 {
                     if (GameHarness.TopScreen(g) is LevelSelection)
@@ -530,13 +510,14 @@ namespace Pelravo.Tests
         [Fact]
         public void AQueuesAHighBounceAndXScoresStyleOnlyWhileRising()
         {
+            GameHarness.NewHome();
             List<float> peaks = new List<float>();
             int landingsAtA = -1;
             bool wasOnGround = false, pendingX = false, risingAtX = false, groundAtX = false;
             int styleBefore = 0, risingPresses = 0, fallingPresses = 0;
             bool styleRight = true;
             // On the start pad: A during one bounce, then six X presses at different heights.
-            Play(ToLevelSelection + "D\nwait 1000\nSpace\nwait 4300\nwait 1000\nPad1.A\nwait 3000\n"
+            GameHarness.Run(ToLevelSelection + "D\nwait 1000\nSpace\nwait 4300\nwait 1000\nPad1.A\nwait 3000\n"
                 + "Pad1.X\nwait 200\nPad1.X\nwait 200\nPad1.X\nwait 200\nPad1.X\nwait 200\nPad1.X\nwait 200\nPad1.X\nwait 1000\n",
                 delegate(HookedGame g)
                 {
@@ -598,11 +579,12 @@ namespace Pelravo.Tests
         [Fact]
         public void WaypointsPlayInOrderAndLeaveTheQueueOneByOne()
         {
+            GameHarness.NewHome();
             List<Vector3> at = new List<Vector3>();
             List<float> turned = new List<float>();
             float heading = 0, highest = float.MinValue;
             int count = -1;
-            Play(GameHarness.ToMainMenu + "wait 8000\n", delegate(HookedGame g)
+            GameHarness.Run(GameHarness.ToMainMenu + "wait 8000\n", delegate(HookedGame g)
             {
                 if (!(GameHarness.TopScreen(g) is MainMenu))
                 {

@@ -4,8 +4,6 @@
  * rules they rest on: rank thresholds, world unlocking in and out of trial, the trophy rules, and
  * saving (round trip, DisableSaving, the hard-drive fallback).
  */
-using System;
-using System.IO;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
@@ -22,23 +20,6 @@ namespace Pelravo.Tests
     public class SettingsTests
     {
         /// <summary>
-        /// YourGame with a hook that runs after each Update, before the screens run in Draw.
-        /// </summary>
-        class HookedGame : YourGame
-        {
-            public Action<HookedGame> Tick;
-
-            protected override void Update(GameTime gameTime)
-            {
-                base.Update(gameTime);
-                if (Tick != null)
-                {
-                    Tick(this);
-                }
-            }
-        }
-
-        /// <summary>
         /// From the idle menu into the level select, which zooms in on the tutorial.
         /// </summary>
         const string OpenLevelSelect = "Space\nwait 6500\n";
@@ -47,15 +28,6 @@ namespace Pelravo.Tests
         /// Starts the selected level and waits for the countdown to end.
         /// </summary>
         const string StartLevel = "Space\nwait 5000\n";
-
-        static HookedGame Play(string script, Action<HookedGame> tick)
-        {
-            Console.SetIn(new StringReader(script));
-            HookedGame game = new HookedGame();
-            game.Tick = tick;
-            game.Run();
-            return game;
-        }
 
         static SinglePlayerGame RunningLevel(YourGame game)
         {
@@ -121,7 +93,7 @@ namespace Pelravo.Tests
             GameHarness.NewHome();
             bool setUp = false;
             // World 1 is completed (level 1 at C), so world 2 is next but stays locked in trial.
-            YourGame game = Play(GameHarness.ToMainMenu + OpenLevelSelect + "S\nwait 700\nS\nwait 700\nSpace\nwait 2000\n", delegate(HookedGame g)
+            YourGame game = GameHarness.Run(GameHarness.ToMainMenu + OpenLevelSelect + "S\nwait 700\nS\nwait 700\nSpace\nwait 2000\n", delegate(HookedGame g)
             {
                 if (!setUp && GameHarness.TopScreen(g) is LevelSelection)
                 {
@@ -149,7 +121,7 @@ namespace Pelravo.Tests
             GameHarness.NewHome();
             GameSettings.DisableSaving = false;
             int total = -1;
-            YourGame game = Play(GameHarness.ToMainMenu + OpenLevelSelect + StartLevel + "wait 500\nSpace\nwait 500\n", delegate(HookedGame g)
+            YourGame game = GameHarness.Run(GameHarness.ToMainMenu + OpenLevelSelect + StartLevel + "wait 500\nSpace\nwait 500\n", delegate(HookedGame g)
             {
                 SinglePlayerGame screen = RunningLevel(g);
                 if (screen != null)
@@ -177,7 +149,7 @@ namespace Pelravo.Tests
             GameHarness.SetPaid(true);
             bool setUp = false, died = false;
             // Die once in the tutorial and retry, then quit from the pause menu, which saves.
-            Play(GameHarness.ToMainMenu + OpenLevelSelect + StartLevel + "wait 500\nSpace\nEnter\nPad1.DPadDown\nPad1.DPadDown\nPad1.DPadDown\nPad1.A\nwait 500\n", delegate(HookedGame g)
+            GameHarness.Run(GameHarness.ToMainMenu + OpenLevelSelect + StartLevel + "wait 500\nSpace\nEnter\nPad1.DPadDown\nPad1.DPadDown\nPad1.DPadDown\nPad1.A\nwait 500\n", delegate(HookedGame g)
             {
                 if (!setUp && GameHarness.TopScreen(g) is LevelSelection)
                 {
@@ -198,7 +170,7 @@ namespace Pelravo.Tests
 
             // Back in trial, a new run loads the two trophies and the trophy screen ticks them.
             GameHarness.SetPaid(false);
-            Play(GameHarness.ToMainMenu + "S\nS\nS\nSpace\nwait 1500\n", null);
+            GameHarness.Run(GameHarness.ToMainMenu + "S\nS\nS\nSpace\nwait 1500\n", null);
             Rectangle tick = new Rectangle(664, 148, 139, 143);
             Assert.Equal(2, Texture.QueuedTextures.FindAll(t => t.Source.Equals(tick)).Count);
             Assert.True(AchievementManager.Default.AchievementUnlocked(1));
@@ -214,7 +186,7 @@ namespace Pelravo.Tests
             GameHarness.NewHome();
             GameSettings.DisableSaving = false;
             float playerSensitivity = 0;
-            YourGame game = Play(GameHarness.ToMainMenu + OpenLevelSelect + StartLevel + "Enter\nPad1.DPadDown\nPad1.DPadRight\nPad1.DPadRight\nwait 100\nPad1.DPadDown\nRight\nPad1.DPadDown\nPad1.A\nwait 500\n", delegate(HookedGame g)
+            YourGame game = GameHarness.Run(GameHarness.ToMainMenu + OpenLevelSelect + StartLevel + "Enter\nPad1.DPadDown\nPad1.DPadRight\nPad1.DPadRight\nwait 100\nPad1.DPadDown\nRight\nPad1.DPadDown\nPad1.A\nwait 500\n", delegate(HookedGame g)
             {
                 SinglePlayerGame screen = GameHarness.TopScreen(g) as SinglePlayerGame;
                 if (screen != null)

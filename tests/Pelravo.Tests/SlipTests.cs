@@ -4,8 +4,6 @@
  * screen's length. Each drives the game through scripted input.
  */
 using System;
-using System.IO;
-using Microsoft.Xna.Framework;
 using Pelravo.GameScreens;
 using Pelravo.Graphics;
 using Xunit;
@@ -20,26 +18,14 @@ namespace Pelravo.Tests
         const string ToMatch = "S\nwait 200\nS\nwait 200\nSpace\nwait 3000\nPad2.Start\nwait 1500\nSpace\nwait 500\n";
 
         /// <summary>
-        /// A game that hands the top screen to a watcher after every update.
+        /// Runs a game that hands the top screen to a watcher after every update.
         /// </summary>
-        class WatchedGame : YourGame
-        {
-            public Action<IGameScreen> Watch;
-
-            protected override void Update(GameTime gameTime)
-            {
-                base.Update(gameTime);
-                Watch(GameHarness.TopScreen(this));
-            }
-        }
-
         static YourGame RunWatched(string script, Action<IGameScreen> watch)
         {
-            Console.SetIn(new StringReader(script));
-            WatchedGame game = new WatchedGame();
-            game.Watch = watch;
-            game.Run();
-            return game;
+            return GameHarness.Run(script, delegate(HookedGame g)
+            {
+                watch(GameHarness.TopScreen(g));
+            });
         }
 
         [Fact]

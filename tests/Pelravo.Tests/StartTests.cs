@@ -6,7 +6,6 @@
  */
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
@@ -22,35 +21,9 @@ namespace Pelravo.Tests
     public class StartTests
     {
         /// <summary>
-        /// YourGame with a hook that runs after each Update, before the screens run in Draw.
-        /// </summary>
-        class HookedGame : YourGame
-        {
-            public Action<HookedGame> Tick;
-
-            protected override void Update(GameTime gameTime)
-            {
-                base.Update(gameTime);
-                if (Tick != null)
-                {
-                    Tick(this);
-                }
-            }
-        }
-
-        /// <summary>
         /// From the idle menu down to Help & Credits, opened and faded in.
         /// </summary>
         const string OpenHelp = "S\nS\nS\nS\nS\nSpace\nwait 1500\n";
-
-        static HookedGame Play(string script, Action<HookedGame> tick)
-        {
-            Console.SetIn(new StringReader(script));
-            HookedGame game = new HookedGame();
-            game.Tick = tick;
-            game.Run();
-            return game;
-        }
 
         static T TopField<T>(YourGame game, string name)
         {
@@ -78,7 +51,7 @@ namespace Pelravo.Tests
             GameHarness.NewHome();
             List<string> screens = new List<string>();
             List<byte> logoAlpha = new List<byte>();
-            YourGame game = Play("wait 9000\n", delegate(HookedGame g)
+            YourGame game = GameHarness.Run("wait 9000\n", delegate(HookedGame g)
             {
                 string name = GameHarness.TopScreen(g).Name;
                 if (screens.Count == 0 || screens[screens.Count - 1] != name)
@@ -167,7 +140,7 @@ namespace Pelravo.Tests
             {
                 // Player one takes pad two while the sign-in lands on pad one, so player one's pad
                 // has no profile that may buy.
-                YourGame game = Play("wait 9000\nPad2.Start\nwait 2000\nS\nSpace\nwait 500\nSpace\nwait 100\n", delegate(HookedGame g)
+                YourGame game = GameHarness.Run("wait 9000\nPad2.Start\nwait 2000\nS\nSpace\nwait 500\nSpace\nwait 100\n", delegate(HookedGame g)
                 {
                     IGameScreen top = GameHarness.TopScreen(g);
                     if (top is MainMenu && GameHarness.Field<bool>(top, "notAbleToPurchase") && Written("purchase content."))
@@ -182,7 +155,9 @@ namespace Pelravo.Tests
             }
             finally
             {
+                // Pad two's Start gave player two pad one: both pads go back.
                 typeof(Input).GetField("playerOneIndex", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, PlayerIndex.One);
+                typeof(Input).GetField("playerTwoIndex", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, PlayerIndex.Two);
             }
         }
 
@@ -191,7 +166,7 @@ namespace Pelravo.Tests
         {
             GameHarness.NewHome();
             List<int> pages = new List<int>();
-            YourGame game = Play(GameHarness.ToMainMenu + OpenHelp + "Right\nwait 1000\nRight\nwait 1000\nLeft\nwait 1000\nSpace\nwait 1500\n", delegate(HookedGame g)
+            YourGame game = GameHarness.Run(GameHarness.ToMainMenu + OpenHelp + "Right\nwait 1000\nRight\nwait 1000\nLeft\nwait 1000\nSpace\nwait 1500\n", delegate(HookedGame g)
             {
                 IGameScreen top = GameHarness.TopScreen(g);
                 if (top is HelpScreen)
@@ -238,7 +213,7 @@ namespace Pelravo.Tests
         {
             GameHarness.NewHome();
             bool signedIn = false;
-            YourGame game = Play("wait 9000\nwait 500\n", delegate(HookedGame g)
+            YourGame game = GameHarness.Run("wait 9000\nwait 500\n", delegate(HookedGame g)
             {
                 if (!signedIn && GameHarness.TopScreen(g) is MainMenu)
                 {
@@ -258,7 +233,7 @@ namespace Pelravo.Tests
             int frame = 0;
             int signOutFrame = -1;
             bool stayedAfterPadTwo = false;
-            YourGame game = Play(GameHarness.ToMainMenu + OpenHelp + "wait 500\n", delegate(HookedGame g)
+            YourGame game = GameHarness.Run(GameHarness.ToMainMenu + OpenHelp + "wait 500\n", delegate(HookedGame g)
             {
                 if (signOutFrame < 0 && GameHarness.TopScreen(g) is HelpScreen)
                 {

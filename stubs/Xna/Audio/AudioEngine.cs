@@ -1,8 +1,7 @@
 /*
  * Stand-in for XNA Framework 3.1: the XACT audio engine (AudioEngine, AudioCategory,
  * AudioStopOptions). It accepts a settings path without reading the file, keeps each category's
- * volume, tracks the cues started through Cue.Play, and plays nothing. Without the bank files it
- * cannot tell which category a cue belongs to, so stopping a category stops every playing cue.
+ * volume, and plays nothing.
  */
 using System;
 using System.Collections.Generic;
@@ -15,22 +14,12 @@ namespace Microsoft.Xna.Framework.Audio
     public class AudioEngine : IDisposable
     {
         private Dictionary<string, AudioCategory.Data> categories = new Dictionary<string, AudioCategory.Data>();
-        private List<Cue> playingCues = new List<Cue>();
-        private bool isDisposed;
 
         /// <summary>
         /// Creates the engine for an XACT settings file (the file is not read).
         /// </summary>
         public AudioEngine(string settingsFile)
         {
-        }
-
-        /// <summary>
-        /// True once Dispose has run.
-        /// </summary>
-        public bool IsDisposed
-        {
-            get { return isDisposed; }
         }
 
         /// <summary>
@@ -48,11 +37,10 @@ namespace Microsoft.Xna.Framework.Audio
         }
 
         /// <summary>
-        /// Advances the engine; drops cues that have stopped.
+        /// Advances the engine; there is nothing to advance.
         /// </summary>
         public void Update()
         {
-            playingCues.RemoveAll(delegate(Cue cue) { return !cue.IsPlaying; });
         }
 
         /// <summary>
@@ -60,21 +48,6 @@ namespace Microsoft.Xna.Framework.Audio
         /// </summary>
         public void Dispose()
         {
-            isDisposed = true;
-        }
-
-        internal void Started(Cue cue)
-        {
-            playingCues.Add(cue);
-        }
-
-        internal void StopAll()
-        {
-            foreach (Cue cue in playingCues.ToArray())
-            {
-                cue.Stop(AudioStopOptions.Immediate);
-            }
-            playingCues.Clear();
         }
     }
 
@@ -107,14 +80,6 @@ namespace Microsoft.Xna.Framework.Audio
         }
 
         /// <summary>
-        /// The category's name.
-        /// </summary>
-        public string Name
-        {
-            get { return data.Name; }
-        }
-
-        /// <summary>
         /// Sets the volume (1 is as authored).
         /// </summary>
         public void SetVolume(float volume)
@@ -123,11 +88,10 @@ namespace Microsoft.Xna.Framework.Audio
         }
 
         /// <summary>
-        /// Stops the playing cues.
+        /// Stops the playing cues; none is ever playing.
         /// </summary>
         public void Stop(AudioStopOptions options)
         {
-            data.Engine.StopAll();
         }
     }
 

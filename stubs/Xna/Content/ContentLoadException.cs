@@ -17,13 +17,5 @@ namespace Microsoft.Xna.Framework.Content
             : base(message)
         {
         }
-
-        /// <summary>
-        /// Creates the exception with a message and the error that caused it.
-        /// </summary>
-        public ContentLoadException(string message, Exception innerException)
-            : base(message, innerException)
-        {
-        }
     }
 }

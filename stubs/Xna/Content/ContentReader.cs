@@ -30,14 +30,6 @@ namespace Microsoft.Xna.Framework.Content
         }
 
         /// <summary>
-        /// Name of the asset being read.
-        /// </summary>
-        public string AssetName
-        {
-            get { return assetName; }
-        }
-
-        /// <summary>
         /// Reads the name of another asset and loads it through the content manager.
         /// </summary>
         public T ReadExternalReference<T>()

@@ -21,14 +21,6 @@ namespace Microsoft.Xna.Framework.Content
         {
             this.targetType = targetType;
         }
-
-        /// <summary>
-        /// The type the reader reads.
-        /// </summary>
-        public Type TargetType
-        {
-            get { return targetType; }
-        }
     }
 
     /// <summary>

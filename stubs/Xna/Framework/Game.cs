@@ -25,9 +25,7 @@ namespace Microsoft.Xna.Framework
         private GameComponentCollection components = new GameComponentCollection();
         private GameServiceContainer services = new GameServiceContainer();
         private ContentManager content;
-        private GameWindow window = new GameWindow();
         private bool isMouseVisible;
-        private bool isFixedTimeStep = true;
         private TimeSpan targetElapsedTime = TimeSpan.FromTicks(166667);
         private bool exitRequested;
         private bool initialized;
@@ -40,7 +38,14 @@ namespace Microsoft.Xna.Framework
         {
             content = new ContentManager(services);
             components.ComponentAdded += ComponentAdded;
-            titleAssembly = GetType().Assembly;
+            // The game's own class derives from Game directly; a subclass of it (a test's) keeps
+            // the title of the game it extends.
+            Type type = GetType();
+            while (type.BaseType != typeof(Game))
+            {
+                type = type.BaseType;
+            }
+            titleAssembly = type.Assembly;
         }
 
         /// <summary>
@@ -74,7 +79,6 @@ namespace Microsoft.Xna.Framework
         public ContentManager Content
         {
             get { return content; }
-            set { content = value; }
         }
 
         /// <summary>
@@ -90,38 +94,12 @@ namespace Microsoft.Xna.Framework
         }
 
         /// <summary>
-        /// The game's window (title only).
-        /// </summary>
-        public GameWindow Window
-        {
-            get { return window; }
-        }
-
-        /// <summary>
         /// Whether the mouse cursor shows; kept only.
         /// </summary>
         public bool IsMouseVisible
         {
             get { return isMouseVisible; }
             set { isMouseVisible = value; }
-        }
-
-        /// <summary>
-        /// Kept only: game time always advances by TargetElapsedTime a frame.
-        /// </summary>
-        public bool IsFixedTimeStep
-        {
-            get { return isFixedTimeStep; }
-            set { isFixedTimeStep = value; }
-        }
-
-        /// <summary>
-        /// The game time of one frame (1/60 s unless changed).
-        /// </summary>
-        public TimeSpan TargetElapsedTime
-        {
-            get { return targetElapsedTime; }
-            set { targetElapsedTime = value; }
         }
 
         /// <summary>

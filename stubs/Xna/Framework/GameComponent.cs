@@ -24,14 +24,6 @@ namespace Microsoft.Xna.Framework
         }
 
         /// <summary>
-        /// The game the component belongs to.
-        /// </summary>
-        public Game Game
-        {
-            get { return game; }
-        }
-
-        /// <summary>
         /// Whether Update is called.
         /// </summary>
         public bool Enabled

@@ -25,14 +25,6 @@ namespace Microsoft.Xna.Framework
         }
 
         /// <summary>
-        /// A snapshot with the given times, not running slowly.
-        /// </summary>
-        public GameTime(TimeSpan totalRealTime, TimeSpan elapsedRealTime, TimeSpan totalGameTime, TimeSpan elapsedGameTime)
-            : this(totalRealTime, elapsedRealTime, totalGameTime, elapsedGameTime, false)
-        {
-        }
-
-        /// <summary>
         /// A snapshot with the given times.
         /// </summary>
         public GameTime(TimeSpan totalRealTime, TimeSpan elapsedRealTime, TimeSpan totalGameTime, TimeSpan elapsedGameTime, bool isRunningSlowly)
@@ -50,38 +42,6 @@ namespace Microsoft.Xna.Framework
         public TimeSpan ElapsedGameTime
         {
             get { return elapsedGameTime; }
-        }
-
-        /// <summary>
-        /// Game time since the game started.
-        /// </summary>
-        public TimeSpan TotalGameTime
-        {
-            get { return totalGameTime; }
-        }
-
-        /// <summary>
-        /// Clock time since the last frame.
-        /// </summary>
-        public TimeSpan ElapsedRealTime
-        {
-            get { return elapsedRealTime; }
-        }
-
-        /// <summary>
-        /// Clock time since the game started.
-        /// </summary>
-        public TimeSpan TotalRealTime
-        {
-            get { return totalRealTime; }
-        }
-
-        /// <summary>
-        /// True when the loop has fallen behind the clock.
-        /// </summary>
-        public bool IsRunningSlowly
-        {
-            get { return isRunningSlowly; }
         }
     }
 }

@@ -1,8 +1,7 @@
 /*
  * Stand-in for XNA Framework 3.1: GraphicsDeviceManager. It registers itself as the game's
  * IGraphicsDeviceService and IGraphicsDeviceManager, creates the stand-in GraphicsDevice with the
- * preferred back-buffer size when Run starts, and resizes it on ApplyChanges. There is no window
- * or adapter; full-screen, multisampling and vsync requests are only kept.
+ * preferred back-buffer size when Run starts. There is no window or adapter.
  */
 using System;
 using Microsoft.Xna.Framework.Graphics;
@@ -18,9 +17,6 @@ namespace Microsoft.Xna.Framework
         private GraphicsDevice graphicsDevice;
         private int preferredBackBufferWidth = 1280;
         private int preferredBackBufferHeight = 720;
-        private bool isFullScreen;
-        private bool preferMultiSampling;
-        private bool synchronizeWithVerticalRetrace = true;
 
         /// <summary>
         /// Creates the manager and registers it in game.Services.
@@ -56,44 +52,6 @@ namespace Microsoft.Xna.Framework
         {
             get { return preferredBackBufferHeight; }
             set { preferredBackBufferHeight = value; }
-        }
-
-        /// <summary>
-        /// Full-screen request; kept only.
-        /// </summary>
-        public bool IsFullScreen
-        {
-            get { return isFullScreen; }
-            set { isFullScreen = value; }
-        }
-
-        /// <summary>
-        /// Multisampling request; kept only.
-        /// </summary>
-        public bool PreferMultiSampling
-        {
-            get { return preferMultiSampling; }
-            set { preferMultiSampling = value; }
-        }
-
-        /// <summary>
-        /// Vsync request; kept only.
-        /// </summary>
-        public bool SynchronizeWithVerticalRetrace
-        {
-            get { return synchronizeWithVerticalRetrace; }
-            set { synchronizeWithVerticalRetrace = value; }
-        }
-
-        /// <summary>
-        /// Resizes an existing device to the preferred back-buffer size.
-        /// </summary>
-        public void ApplyChanges()
-        {
-            if (graphicsDevice != null)
-            {
-                graphicsDevice.Resize(preferredBackBufferWidth, preferredBackBufferHeight);
-            }
         }
 
         /// <summary>

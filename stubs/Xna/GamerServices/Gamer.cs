@@ -18,7 +18,6 @@ namespace Microsoft.Xna.Framework.GamerServices
         private static SignedInGamerCollection signedInGamers = new SignedInGamerCollection();
 
         private string gamertag;
-        private object tag;
 
         internal Gamer(string gamertag)
         {
@@ -31,23 +30,6 @@ namespace Microsoft.Xna.Framework.GamerServices
         public static SignedInGamerCollection SignedInGamers
         {
             get { return signedInGamers; }
-        }
-
-        /// <summary>
-        /// The profile's name.
-        /// </summary>
-        public string Gamertag
-        {
-            get { return gamertag; }
-        }
-
-        /// <summary>
-        /// Any object the game attaches to the gamer.
-        /// </summary>
-        public object Tag
-        {
-            get { return tag; }
-            set { tag = value; }
         }
 
         /// <summary>
@@ -144,9 +126,9 @@ namespace Microsoft.Xna.Framework.GamerServices
             Items.Add(gamer);
         }
 
-        internal void Remove(T gamer)
+        internal void Clear()
         {
-            Items.Remove(gamer);
+            Items.Clear();
         }
     }
 
@@ -183,22 +165,11 @@ namespace Microsoft.Xna.Framework.GamerServices
     /// </summary>
     public class SignedInEventArgs : EventArgs
     {
-        private SignedInGamer gamer;
-
         /// <summary>
         /// Arguments for the given gamer.
         /// </summary>
         public SignedInEventArgs(SignedInGamer gamer)
         {
-            this.gamer = gamer;
-        }
-
-        /// <summary>
-        /// The gamer.
-        /// </summary>
-        public SignedInGamer Gamer
-        {
-            get { return gamer; }
         }
     }
 
@@ -237,10 +208,7 @@ namespace Microsoft.Xna.Framework.GamerServices
         public GamerServicesComponent(Game game)
             : base(game)
         {
-            while (Gamer.SignedInGamers.Count > 0)
-            {
-                Gamer.SignedInGamers.Remove(Gamer.SignedInGamers[0]);
-            }
+            Gamer.SignedInGamers.Clear();
         }
     }
 }

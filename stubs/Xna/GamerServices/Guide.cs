@@ -70,29 +70,11 @@ namespace Microsoft.Xna.Framework.GamerServices
         }
 
         /// <summary>
-        /// Shows a message box, which answers at once with its focus button; the callback runs
-        /// before this returns.
-        /// </summary>
-        public static IAsyncResult BeginShowMessageBox(string title, string text, IEnumerable<string> buttons, int focusButton, MessageBoxIcon icon, AsyncCallback callback, object state)
-        {
-            return Complete(new int?(focusButton), callback, state);
-        }
-
-        /// <summary>
         /// The index of the button chosen, or null if the box was cancelled.
         /// </summary>
         public static int? EndShowMessageBox(IAsyncResult result)
         {
             return (int?)((GuideResult)result).Result;
-        }
-
-        /// <summary>
-        /// Shows the storage device selector, which answers at once with the hard drive; the
-        /// callback runs before this returns.
-        /// </summary>
-        public static IAsyncResult BeginShowStorageDeviceSelector(PlayerIndex player, AsyncCallback callback, object state)
-        {
-            return Complete(hardDrive, callback, state);
         }
 
         /// <summary>

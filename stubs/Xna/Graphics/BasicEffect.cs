@@ -28,7 +28,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public Texture2D Texture
         {
             get { return Parameters["BasicTexture"].GetValueTexture2D(); }
-            set { Parameters["BasicTexture"].SetValue(value); }
         }
 
         /// <summary>
@@ -37,7 +36,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public bool TextureEnabled
         {
             get { return Parameters["TextureEnabled"].GetValueBoolean(); }
-            set { Parameters["TextureEnabled"].SetValue(value); }
         }
 
         /// <summary>

@@ -158,48 +158,6 @@ namespace Microsoft.Xna.Framework.Graphics
             return Get<bool>();
         }
 
-        /// <summary>Gets the int value.</summary>
-        public int GetValueInt32()
-        {
-            return Get<int>();
-        }
-
-        /// <summary>Gets the float value.</summary>
-        public float GetValueSingle()
-        {
-            return Get<float>();
-        }
-
-        /// <summary>Gets the first count floats of the array.</summary>
-        public float[] GetValueSingleArray(int count)
-        {
-            return GetArray<float>(count);
-        }
-
-        /// <summary>Gets the Vector2 value.</summary>
-        public Vector2 GetValueVector2()
-        {
-            return Get<Vector2>();
-        }
-
-        /// <summary>Gets the first count Vector2s of the array.</summary>
-        public Vector2[] GetValueVector2Array(int count)
-        {
-            return GetArray<Vector2>(count);
-        }
-
-        /// <summary>Gets the Vector3 value.</summary>
-        public Vector3 GetValueVector3()
-        {
-            return Get<Vector3>();
-        }
-
-        /// <summary>Gets the Vector4 value.</summary>
-        public Vector4 GetValueVector4()
-        {
-            return Get<Vector4>();
-        }
-
         /// <summary>Gets the first count Vector4s of the array.</summary>
         public Vector4[] GetValueVector4Array(int count)
         {
@@ -222,12 +180,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public Texture2D GetValueTexture2D()
         {
             return Get<Texture2D>();
-        }
-
-        /// <summary>Gets the texture as a TextureCube.</summary>
-        public TextureCube GetValueTextureCube()
-        {
-            return Get<TextureCube>();
         }
     }
 }

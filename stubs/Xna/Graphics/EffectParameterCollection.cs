@@ -35,14 +35,6 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         /// <summary>
-        /// The parameter at an index.
-        /// </summary>
-        public EffectParameter this[int index]
-        {
-            get { return parameters[index]; }
-        }
-
-        /// <summary>
         /// The parameter with a name (made on first use in an effect's collection, else null
         /// when missing).
         /// </summary>

@@ -20,14 +20,6 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         /// <summary>
-        /// The pass's name.
-        /// </summary>
-        public string Name
-        {
-            get { return name; }
-        }
-
-        /// <summary>
         /// Starts the pass (applies nothing in the stand-in).
         /// </summary>
         public void Begin()
@@ -52,14 +44,6 @@ namespace Microsoft.Xna.Framework.Graphics
         internal EffectPassCollection(List<EffectPass> passes)
         {
             this.passes = passes;
-        }
-
-        /// <summary>
-        /// Number of passes.
-        /// </summary>
-        public int Count
-        {
-            get { return passes.Count; }
         }
 
         /// <summary>

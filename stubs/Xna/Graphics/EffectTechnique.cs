@@ -53,22 +53,6 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         /// <summary>
-        /// Number of techniques.
-        /// </summary>
-        public int Count
-        {
-            get { return techniques.Count; }
-        }
-
-        /// <summary>
-        /// The technique at an index.
-        /// </summary>
-        public EffectTechnique this[int index]
-        {
-            get { return techniques[index]; }
-        }
-
-        /// <summary>
         /// The technique with a name, made on first use.
         /// </summary>
         public EffectTechnique this[string name]

@@ -99,16 +99,6 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         /// <summary>
-        /// The render target bound at an index, or null for the back buffer.
-        /// </summary>
-        public RenderTarget GetRenderTarget(int renderTargetIndex)
-        {
-            if (renderTargetIndex < 0 || renderTargetIndex >= RenderTargetSlots)
-                throw new ArgumentOutOfRangeException("renderTargetIndex");
-            return renderTargets[renderTargetIndex];
-        }
-
-        /// <summary>
         /// Copies the back buffer into a texture (nothing to copy in the stand-in).
         /// </summary>
         public void ResolveBackBuffer(ResolveTexture2D resolveTarget)

@@ -12,7 +12,6 @@ namespace Microsoft.Xna.Framework.Graphics
     public abstract class GraphicsResource : IDisposable
     {
         private GraphicsDevice graphicsDevice;
-        private bool isDisposed;
 
         internal GraphicsResource(GraphicsDevice graphicsDevice)
         {
@@ -28,14 +27,6 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         /// <summary>
-        /// True once Dispose has run.
-        /// </summary>
-        public bool IsDisposed
-        {
-            get { return isDisposed; }
-        }
-
-        /// <summary>
         /// Releases the resource.
         /// </summary>
         public void Dispose()
@@ -45,11 +36,10 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         /// <summary>
-        /// Releases the resource; marks it disposed.
+        /// Releases the resource; the stand-in holds nothing to release.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
-            isDisposed = true;
         }
     }
 }

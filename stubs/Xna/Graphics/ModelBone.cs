@@ -34,14 +34,6 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         /// <summary>
-        /// The bone's name.
-        /// </summary>
-        public string Name
-        {
-            get { return name; }
-        }
-
-        /// <summary>
         /// The parent bone, or null for the root.
         /// </summary>
         public ModelBone Parent
@@ -55,7 +47,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public Matrix Transform
         {
             get { return transform; }
-            set { transform = value; }
         }
     }
 

@@ -44,14 +44,6 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         /// <summary>
-        /// The mesh's name.
-        /// </summary>
-        public string Name
-        {
-            get { return name; }
-        }
-
-        /// <summary>
         /// The bone the mesh hangs from.
         /// </summary>
         public ModelBone ParentBone

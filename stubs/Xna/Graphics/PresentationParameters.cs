@@ -13,7 +13,7 @@ namespace Microsoft.Xna.Framework.Graphics
         private int backBufferHeight;
         private SurfaceFormat backBufferFormat = SurfaceFormat.Color;
         private MultiSampleType multiSampleType = MultiSampleType.None;
-        private int multiSampleQuality;
+        private int multiSampleQuality = 0;
 
         /// <summary>
         /// Width of the back buffer in pixels.
@@ -39,7 +39,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public SurfaceFormat BackBufferFormat
         {
             get { return backBufferFormat; }
-            set { backBufferFormat = value; }
         }
 
         /// <summary>
@@ -48,7 +47,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public MultiSampleType MultiSampleType
         {
             get { return multiSampleType; }
-            set { multiSampleType = value; }
         }
 
         /// <summary>
@@ -57,7 +55,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public int MultiSampleQuality
         {
             get { return multiSampleQuality; }
-            set { multiSampleQuality = value; }
         }
     }
 }

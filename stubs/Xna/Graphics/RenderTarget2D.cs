@@ -1,5 +1,5 @@
 /*
- * Stand-in for XNA Framework 3.1: RenderTarget2D. It keeps its settings and hands out one texture
+ * Stand-in for XNA Framework 3.1: RenderTarget2D. It keeps its size and format and hands out one texture
  * of its size and format from GetTexture; nothing is rendered into it.
  */
 namespace Microsoft.Xna.Framework.Graphics
@@ -13,37 +13,11 @@ namespace Microsoft.Xna.Framework.Graphics
         private Texture2D texture;
 
         /// <summary>
-        /// Creates a render target without multisampling.
-        /// </summary>
-        public RenderTarget2D(GraphicsDevice graphicsDevice, int width, int height, int numberLevels, SurfaceFormat format)
-            : this(graphicsDevice, width, height, numberLevels, format, MultiSampleType.None, 0, RenderTargetUsage.DiscardContents)
-        {
-        }
-
-        /// <summary>
-        /// Creates a render target without multisampling, with a usage.
-        /// </summary>
-        public RenderTarget2D(GraphicsDevice graphicsDevice, int width, int height, int numberLevels, SurfaceFormat format,
-            RenderTargetUsage usage)
-            : this(graphicsDevice, width, height, numberLevels, format, MultiSampleType.None, 0, usage)
-        {
-        }
-
-        /// <summary>
         /// Creates a multisampled render target.
         /// </summary>
         public RenderTarget2D(GraphicsDevice graphicsDevice, int width, int height, int numberLevels, SurfaceFormat format,
             MultiSampleType multiSampleType, int multiSampleQuality)
-            : this(graphicsDevice, width, height, numberLevels, format, multiSampleType, multiSampleQuality, RenderTargetUsage.DiscardContents)
-        {
-        }
-
-        /// <summary>
-        /// Creates a multisampled render target with a usage.
-        /// </summary>
-        public RenderTarget2D(GraphicsDevice graphicsDevice, int width, int height, int numberLevels, SurfaceFormat format,
-            MultiSampleType multiSampleType, int multiSampleQuality, RenderTargetUsage usage)
-            : base(graphicsDevice, width, height, format, multiSampleType, multiSampleQuality, usage)
+            : base(graphicsDevice, width, height, format)
         {
             this.numberLevels = numberLevels;
         }

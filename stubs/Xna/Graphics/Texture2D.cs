@@ -28,30 +28,6 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         /// <summary>
-        /// Width in pixels.
-        /// </summary>
-        public int Width
-        {
-            get { return width; }
-        }
-
-        /// <summary>
-        /// Height in pixels.
-        /// </summary>
-        public int Height
-        {
-            get { return height; }
-        }
-
-        /// <summary>
-        /// Pixel format.
-        /// </summary>
-        public SurfaceFormat Format
-        {
-            get { return format; }
-        }
-
-        /// <summary>
         /// Keeps a copy of the texture's data.
         /// </summary>
         public void SetData<T>(T[] data) where T : struct

@@ -21,21 +21,5 @@ namespace Microsoft.Xna.Framework.Graphics
             this.size = size;
             this.format = format;
         }
-
-        /// <summary>
-        /// Edge length of each face in pixels.
-        /// </summary>
-        public int Size
-        {
-            get { return size; }
-        }
-
-        /// <summary>
-        /// Pixel format.
-        /// </summary>
-        public SurfaceFormat Format
-        {
-            get { return format; }
-        }
     }
 }

@@ -77,24 +77,6 @@ namespace Microsoft.Xna.Framework.Graphics
         {
         }
 
-        /// <summary>The buffer read.</summary>
-        public VertexBuffer VertexBuffer
-        {
-            get { return vertexBuffer; }
-        }
-
-        /// <summary>Byte offset of the first vertex.</summary>
-        public int OffsetInBytes
-        {
-            get { return offsetInBytes; }
-        }
-
-        /// <summary>Bytes per vertex.</summary>
-        public int VertexStride
-        {
-            get { return vertexStride; }
-        }
-
         /// <summary>
         /// Sets the buffer, offset and stride the stream reads.
         /// </summary>

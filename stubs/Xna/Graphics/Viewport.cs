@@ -10,7 +10,6 @@ namespace Microsoft.Xna.Framework.Graphics
     public struct Viewport
     {
         private int x;
-        private int y;
         private int width;
         private int height;
         private float minDepth;
@@ -23,15 +22,6 @@ namespace Microsoft.Xna.Framework.Graphics
         {
             get { return x; }
             set { x = value; }
-        }
-
-        /// <summary>
-        /// Top edge in pixels.
-        /// </summary>
-        public int Y
-        {
-            get { return y; }
-            set { y = value; }
         }
 
         /// <summary>
@@ -68,19 +58,6 @@ namespace Microsoft.Xna.Framework.Graphics
         {
             get { return maxDepth; }
             set { maxDepth = value; }
-        }
-
-        /// <summary>
-        /// Width divided by height (0 when the height is 0).
-        /// </summary>
-        public float AspectRatio
-        {
-            get
-            {
-                if (height == 0)
-                    return 0;
-                return (float)width / (float)height;
-            }
         }
     }
 }

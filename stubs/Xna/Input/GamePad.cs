@@ -22,14 +22,6 @@ namespace Microsoft.Xna.Framework.Input
         private static float[] rightMotor = new float[4];
 
         /// <summary>
-        /// The pad's state with the IndependentAxes dead zone.
-        /// </summary>
-        public static GamePadState GetState(PlayerIndex playerIndex)
-        {
-            return GetState(playerIndex, GamePadDeadZone.IndependentAxes);
-        }
-
-        /// <summary>
         /// The pad's state with the given dead zone applied to sticks and triggers.
         /// </summary>
         public static GamePadState GetState(PlayerIndex playerIndex, GamePadDeadZone deadZoneMode)

@@ -42,21 +42,5 @@ namespace Microsoft.Xna.Framework.Input
         {
             return pressedKeys != null && System.Array.IndexOf(pressedKeys, key) >= 0;
         }
-
-        /// <summary>
-        /// True when the key is not held down.
-        /// </summary>
-        public bool IsKeyUp(Keys key)
-        {
-            return !IsKeyDown(key);
-        }
-
-        /// <summary>
-        /// The keys held down.
-        /// </summary>
-        public Keys[] GetPressedKeys()
-        {
-            return pressedKeys == null ? new Keys[0] : (Keys[])pressedKeys.Clone();
-        }
     }
 }

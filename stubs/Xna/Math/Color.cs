@@ -56,7 +56,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public byte R
         {
             get { return (byte)(packedValue >> 16); }
-            set { packedValue = (packedValue & 0xFF00FFFFu) | ((uint)value << 16); }
         }
 
         /// <summary>
@@ -65,7 +64,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public byte G
         {
             get { return (byte)(packedValue >> 8); }
-            set { packedValue = (packedValue & 0xFFFF00FFu) | ((uint)value << 8); }
         }
 
         /// <summary>
@@ -74,7 +72,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public byte B
         {
             get { return (byte)packedValue; }
-            set { packedValue = (packedValue & 0xFFFFFF00u) | (uint)value; }
         }
 
         /// <summary>
@@ -83,7 +80,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public byte A
         {
             get { return (byte)(packedValue >> 24); }
-            set { packedValue = (packedValue & 0x00FFFFFFu) | ((uint)value << 24); }
         }
 
         /// <summary>

@@ -32,14 +32,6 @@ namespace Microsoft.Xna.Framework
         public const float PiOver4 = (float)(Math.PI / 4.0);
 
         /// <summary>
-        /// Converts degrees to radians.
-        /// </summary>
-        public static float ToRadians(float degrees)
-        {
-            return degrees * (Pi / 180.0f);
-        }
-
-        /// <summary>
         /// Restricts a value to the range [min, max].
         /// </summary>
         public static float Clamp(float value, float min, float max)
@@ -47,24 +39,6 @@ namespace Microsoft.Xna.Framework
             value = (value > max) ? max : value;
             value = (value < min) ? min : value;
             return value;
-        }
-
-        /// <summary>
-        /// Linear interpolation between two values.
-        /// </summary>
-        public static float Lerp(float value1, float value2, float amount)
-        {
-            return value1 + (value2 - value1) * amount;
-        }
-
-        /// <summary>
-        /// Cubic (smooth step) interpolation between two values; amount is clamped to [0, 1].
-        /// </summary>
-        public static float SmoothStep(float value1, float value2, float amount)
-        {
-            float t = Clamp(amount, 0.0f, 1.0f);
-            t = t * t * (3.0f - 2.0f * t);
-            return value1 + (value2 - value1) * t;
         }
     }
 }

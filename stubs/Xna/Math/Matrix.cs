@@ -77,20 +77,6 @@ namespace Microsoft.Xna.Framework
         }
 
         /// <summary>
-        /// The translation row (M41, M42, M43).
-        /// </summary>
-        public Vector3 Translation
-        {
-            get { return new Vector3(M41, M42, M43); }
-            set
-            {
-                M41 = value.X;
-                M42 = value.Y;
-                M43 = value.Z;
-            }
-        }
-
-        /// <summary>
         /// The right vector (M11, M12, M13).
         /// </summary>
         public Vector3 Right
@@ -133,20 +119,6 @@ namespace Microsoft.Xna.Framework
         }
 
         /// <summary>
-        /// The backward vector (M31, M32, M33).
-        /// </summary>
-        public Vector3 Backward
-        {
-            get { return new Vector3(M31, M32, M33); }
-            set
-            {
-                M31 = value.X;
-                M32 = value.Y;
-                M33 = value.Z;
-            }
-        }
-
-        /// <summary>
         /// A translation matrix.
         /// </summary>
         public static Matrix CreateTranslation(Vector3 position)
@@ -163,26 +135,6 @@ namespace Microsoft.Xna.Framework
             result.M41 = xPosition;
             result.M42 = yPosition;
             result.M43 = zPosition;
-            return result;
-        }
-
-        /// <summary>
-        /// A uniform scaling matrix.
-        /// </summary>
-        public static Matrix CreateScale(float scale)
-        {
-            return CreateScale(scale, scale, scale);
-        }
-
-        /// <summary>
-        /// A scaling matrix.
-        /// </summary>
-        public static Matrix CreateScale(float xScale, float yScale, float zScale)
-        {
-            Matrix result = Identity;
-            result.M11 = xScale;
-            result.M22 = yScale;
-            result.M33 = zScale;
             return result;
         }
 
@@ -232,38 +184,6 @@ namespace Microsoft.Xna.Framework
         }
 
         /// <summary>
-        /// A rotation of angle radians about a unit axis.
-        /// </summary>
-        public static Matrix CreateFromAxisAngle(Vector3 axis, float angle)
-        {
-            float x = axis.X;
-            float y = axis.Y;
-            float z = axis.Z;
-            float s = (float)Math.Sin((double)angle);
-            float c = (float)Math.Cos((double)angle);
-            float t = 1.0f - c;
-            Matrix result = Identity;
-            result.M11 = t * x * x + c;
-            result.M12 = t * x * y + s * z;
-            result.M13 = t * x * z - s * y;
-            result.M21 = t * x * y - s * z;
-            result.M22 = t * y * y + c;
-            result.M23 = t * y * z + s * x;
-            result.M31 = t * x * z + s * y;
-            result.M32 = t * y * z - s * x;
-            result.M33 = t * z * z + c;
-            return result;
-        }
-
-        /// <summary>
-        /// A rotation that applies roll (about z), then pitch (about x), then yaw (about y).
-        /// </summary>
-        public static Matrix CreateFromYawPitchRoll(float yaw, float pitch, float roll)
-        {
-            return CreateRotationZ(roll) * CreateRotationX(pitch) * CreateRotationY(yaw);
-        }
-
-        /// <summary>
         /// A right-handed view matrix looking from cameraPosition at cameraTarget.
         /// </summary>
         public static Matrix CreateLookAt(Vector3 cameraPosition, Vector3 cameraTarget, Vector3 cameraUpVector)
@@ -304,57 +224,6 @@ namespace Microsoft.Xna.Framework
             result.M33 = farPlaneDistance / (nearPlaneDistance - farPlaneDistance);
             result.M34 = -1.0f;
             result.M43 = nearPlaneDistance * farPlaneDistance / (nearPlaneDistance - farPlaneDistance);
-            return result;
-        }
-
-        /// <summary>
-        /// The transpose of a matrix.
-        /// </summary>
-        public static Matrix Transpose(Matrix matrix)
-        {
-            return new Matrix(matrix.M11, matrix.M21, matrix.M31, matrix.M41,
-                              matrix.M12, matrix.M22, matrix.M32, matrix.M42,
-                              matrix.M13, matrix.M23, matrix.M33, matrix.M43,
-                              matrix.M14, matrix.M24, matrix.M34, matrix.M44);
-        }
-
-        /// <summary>
-        /// The inverse of a matrix (by cofactors).
-        /// </summary>
-        public static Matrix Invert(Matrix matrix)
-        {
-            float a0 = matrix.M11 * matrix.M22 - matrix.M12 * matrix.M21;
-            float a1 = matrix.M11 * matrix.M23 - matrix.M13 * matrix.M21;
-            float a2 = matrix.M11 * matrix.M24 - matrix.M14 * matrix.M21;
-            float a3 = matrix.M12 * matrix.M23 - matrix.M13 * matrix.M22;
-            float a4 = matrix.M12 * matrix.M24 - matrix.M14 * matrix.M22;
-            float a5 = matrix.M13 * matrix.M24 - matrix.M14 * matrix.M23;
-            float b0 = matrix.M31 * matrix.M42 - matrix.M32 * matrix.M41;
-            float b1 = matrix.M31 * matrix.M43 - matrix.M33 * matrix.M41;
-            float b2 = matrix.M31 * matrix.M44 - matrix.M34 * matrix.M41;
-            float b3 = matrix.M32 * matrix.M43 - matrix.M33 * matrix.M42;
-            float b4 = matrix.M32 * matrix.M44 - matrix.M34 * matrix.M42;
-            float b5 = matrix.M33 * matrix.M44 - matrix.M34 * matrix.M43;
-            float det = a0 * b5 - a1 * b4 + a2 * b3 + a3 * b2 - a4 * b1 + a5 * b0;
-            float inv = 1.0f / det;
-
-            Matrix result;
-            result.M11 = (matrix.M22 * b5 - matrix.M23 * b4 + matrix.M24 * b3) * inv;
-            result.M12 = (-matrix.M12 * b5 + matrix.M13 * b4 - matrix.M14 * b3) * inv;
-            result.M13 = (matrix.M42 * a5 - matrix.M43 * a4 + matrix.M44 * a3) * inv;
-            result.M14 = (-matrix.M32 * a5 + matrix.M33 * a4 - matrix.M34 * a3) * inv;
-            result.M21 = (-matrix.M21 * b5 + matrix.M23 * b2 - matrix.M24 * b1) * inv;
-            result.M22 = (matrix.M11 * b5 - matrix.M13 * b2 + matrix.M14 * b1) * inv;
-            result.M23 = (-matrix.M41 * a5 + matrix.M43 * a2 - matrix.M44 * a1) * inv;
-            result.M24 = (matrix.M31 * a5 - matrix.M33 * a2 + matrix.M34 * a1) * inv;
-            result.M31 = (matrix.M21 * b4 - matrix.M22 * b2 + matrix.M24 * b0) * inv;
-            result.M32 = (-matrix.M11 * b4 + matrix.M12 * b2 - matrix.M14 * b0) * inv;
-            result.M33 = (matrix.M41 * a4 - matrix.M42 * a2 + matrix.M44 * a0) * inv;
-            result.M34 = (-matrix.M31 * a4 + matrix.M32 * a2 - matrix.M34 * a0) * inv;
-            result.M41 = (-matrix.M21 * b3 + matrix.M22 * b1 - matrix.M23 * b0) * inv;
-            result.M42 = (matrix.M11 * b3 - matrix.M12 * b1 + matrix.M13 * b0) * inv;
-            result.M43 = (-matrix.M41 * a3 + matrix.M42 * a1 - matrix.M43 * a0) * inv;
-            result.M44 = (matrix.M31 * a3 - matrix.M32 * a1 + matrix.M33 * a0) * inv;
             return result;
         }
 

@@ -58,32 +58,6 @@ namespace Microsoft.Xna.Framework
         }
 
         /// <summary>
-        /// The squared length of the vector.
-        /// </summary>
-        public float LengthSquared()
-        {
-            return X * X + Y * Y;
-        }
-
-        /// <summary>
-        /// Scales this vector to unit length.
-        /// </summary>
-        public void Normalize()
-        {
-            float inv = 1.0f / Length();
-            X *= inv;
-            Y *= inv;
-        }
-
-        /// <summary>
-        /// Component-wise sum.
-        /// </summary>
-        public static Vector2 operator +(Vector2 value1, Vector2 value2)
-        {
-            return new Vector2(value1.X + value2.X, value1.Y + value2.Y);
-        }
-
-        /// <summary>
         /// Component-wise difference.
         /// </summary>
         public static Vector2 operator -(Vector2 value1, Vector2 value2)
@@ -105,23 +79,6 @@ namespace Microsoft.Xna.Framework
         public static Vector2 operator *(Vector2 value, float scaleFactor)
         {
             return new Vector2(value.X * scaleFactor, value.Y * scaleFactor);
-        }
-
-        /// <summary>
-        /// Scaling by a factor.
-        /// </summary>
-        public static Vector2 operator *(float scaleFactor, Vector2 value)
-        {
-            return new Vector2(value.X * scaleFactor, value.Y * scaleFactor);
-        }
-
-        /// <summary>
-        /// Division by a scalar.
-        /// </summary>
-        public static Vector2 operator /(Vector2 value, float divider)
-        {
-            float inv = 1.0f / divider;
-            return new Vector2(value.X * inv, value.Y * inv);
         }
 
         /// <summary>

@@ -90,27 +90,11 @@ namespace Microsoft.Xna.Framework
         }
 
         /// <summary>
-        /// (0, 0, 1): right-handed.
-        /// </summary>
-        public static Vector3 Backward
-        {
-            get { return new Vector3(0.0f, 0.0f, 1.0f); }
-        }
-
-        /// <summary>
         /// The length of the vector.
         /// </summary>
         public float Length()
         {
             return (float)Math.Sqrt((double)(X * X + Y * Y + Z * Z));
-        }
-
-        /// <summary>
-        /// The squared length of the vector.
-        /// </summary>
-        public float LengthSquared()
-        {
-            return X * X + Y * Y + Z * Z;
         }
 
         /// <summary>
@@ -134,14 +118,6 @@ namespace Microsoft.Xna.Framework
         }
 
         /// <summary>
-        /// The distance between two points.
-        /// </summary>
-        public static float Distance(Vector3 value1, Vector3 value2)
-        {
-            return (value1 - value2).Length();
-        }
-
-        /// <summary>
         /// The dot product of two vectors.
         /// </summary>
         public static float Dot(Vector3 vector1, Vector3 vector2)
@@ -158,17 +134,6 @@ namespace Microsoft.Xna.Framework
                 vector1.Y * vector2.Z - vector1.Z * vector2.Y,
                 vector1.Z * vector2.X - vector1.X * vector2.Z,
                 vector1.X * vector2.Y - vector1.Y * vector2.X);
-        }
-
-        /// <summary>
-        /// Linear interpolation between two vectors.
-        /// </summary>
-        public static Vector3 Lerp(Vector3 value1, Vector3 value2, float amount)
-        {
-            return new Vector3(
-                MathHelper.Lerp(value1.X, value2.X, amount),
-                MathHelper.Lerp(value1.Y, value2.Y, amount),
-                MathHelper.Lerp(value1.Z, value2.Z, amount));
         }
 
         /// <summary>
@@ -207,14 +172,6 @@ namespace Microsoft.Xna.Framework
         public static Vector3 operator -(Vector3 value1, Vector3 value2)
         {
             return new Vector3(value1.X - value2.X, value1.Y - value2.Y, value1.Z - value2.Z);
-        }
-
-        /// <summary>
-        /// Negation.
-        /// </summary>
-        public static Vector3 operator -(Vector3 value)
-        {
-            return new Vector3(-value.X, -value.Y, -value.Z);
         }
 
         /// <summary>

@@ -45,52 +45,11 @@ namespace Microsoft.Xna.Framework
         }
 
         /// <summary>
-        /// Component-wise sum.
-        /// </summary>
-        public static Vector4 operator +(Vector4 value1, Vector4 value2)
-        {
-            return new Vector4(value1.X + value2.X, value1.Y + value2.Y, value1.Z + value2.Z, value1.W + value2.W);
-        }
-
-        /// <summary>
-        /// Component-wise difference.
-        /// </summary>
-        public static Vector4 operator -(Vector4 value1, Vector4 value2)
-        {
-            return new Vector4(value1.X - value2.X, value1.Y - value2.Y, value1.Z - value2.Z, value1.W - value2.W);
-        }
-
-        /// <summary>
-        /// Negation.
-        /// </summary>
-        public static Vector4 operator -(Vector4 value)
-        {
-            return new Vector4(-value.X, -value.Y, -value.Z, -value.W);
-        }
-
-        /// <summary>
-        /// Scaling by a factor.
-        /// </summary>
-        public static Vector4 operator *(Vector4 value, float scaleFactor)
-        {
-            return new Vector4(value.X * scaleFactor, value.Y * scaleFactor, value.Z * scaleFactor, value.W * scaleFactor);
-        }
-
-        /// <summary>
         /// Scaling by a factor.
         /// </summary>
         public static Vector4 operator *(float scaleFactor, Vector4 value)
         {
             return new Vector4(value.X * scaleFactor, value.Y * scaleFactor, value.Z * scaleFactor, value.W * scaleFactor);
-        }
-
-        /// <summary>
-        /// Division by a scalar.
-        /// </summary>
-        public static Vector4 operator /(Vector4 value, float divider)
-        {
-            float inv = 1.0f / divider;
-            return new Vector4(value.X * inv, value.Y * inv, value.Z * inv, value.W * inv);
         }
 
         /// <summary>

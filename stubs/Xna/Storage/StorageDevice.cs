@@ -46,7 +46,6 @@ namespace Microsoft.Xna.Framework.Storage
         private StorageDevice storageDevice;
         private string titleName;
         private string path;
-        private bool isDisposed;
 
         internal StorageContainer(StorageDevice storageDevice, string titleName, string path)
         {
@@ -72,35 +71,10 @@ namespace Microsoft.Xna.Framework.Storage
         }
 
         /// <summary>
-        /// The name the container was opened with.
-        /// </summary>
-        public string TitleName
-        {
-            get { return titleName; }
-        }
-
-        /// <summary>
-        /// The device holding the container.
-        /// </summary>
-        public StorageDevice StorageDevice
-        {
-            get { return storageDevice; }
-        }
-
-        /// <summary>
-        /// True once Dispose has run.
-        /// </summary>
-        public bool IsDisposed
-        {
-            get { return isDisposed; }
-        }
-
-        /// <summary>
         /// Closes the container; its files stay.
         /// </summary>
         public void Dispose()
         {
-            isDisposed = true;
         }
 
         // The folder name of the running game: the assembly that declares the Game subclass.
