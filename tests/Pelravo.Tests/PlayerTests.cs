@@ -33,6 +33,19 @@ namespace Pelravo.Tests
             }
         }
 
+        /// <summary>
+        /// The level being played, or null; while the level selection is on top, the levels
+        /// before 'level' are marked completed, so that its world is open.
+        /// </summary>
+        static SinglePlayerGame LevelOnTop(YourGame game, int level)
+        {
+            if (GameHarness.TopScreen(game) is LevelSelection)
+            {
+                CompleteLevelsBefore(level);
+            }
+            return GameHarness.TopScreen(game) as SinglePlayerGame;
+        }
+
         static Vector3 Block(ILevel level, int index)
         {
             return GameHarness.Field<List<ObjectInstance>>(level, "instances")[index].Position;
@@ -94,11 +107,7 @@ namespace Pelravo.Tests
                 + "Pad1.RightStick=1,0 for=500\nwait 300\n",
                 delegate(HookedGame g)
                 {
-                    if (GameHarness.TopScreen(g) is LevelSelection)
-                    {
-                        CompleteLevelsBefore(1);
-                    }
-                    SinglePlayerGame screen = GameHarness.TopScreen(g) as SinglePlayerGame;
+                    SinglePlayerGame screen = LevelOnTop(g, 1);
                     if (screen == null)
                     {
                         return;
@@ -147,11 +156,7 @@ namespace Pelravo.Tests
             GameHarness.Run(ToLevelSelection + "D\nwait 1000\nSpace\nwait 4300\nwait 20000\nSpace\nwait 500\n",
                 delegate(HookedGame g)
                 {
-                    if (GameHarness.TopScreen(g) is LevelSelection)
-                    {
-                        CompleteLevelsBefore(1);
-                    }
-                    SinglePlayerGame screen = GameHarness.TopScreen(g) as SinglePlayerGame;
+                    SinglePlayerGame screen = LevelOnTop(g, 1);
                     if (screen == null || screen.CurrentGameState == GameState.Starting)
                     {
                         return;
@@ -200,11 +205,7 @@ namespace Pelravo.Tests
             HookedGame run = GameHarness.Run(ToLevelSelection + "D\nwait 1000\nSpace\nwait 6000\nSpace\nwait 6000\nM\nwait 500\n",
                 delegate(HookedGame g)
                 {
-                    if (GameHarness.TopScreen(g) is LevelSelection)
-                    {
-                        CompleteLevelsBefore(1);
-                    }
-                    SinglePlayerGame screen = GameHarness.TopScreen(g) as SinglePlayerGame;
+                    SinglePlayerGame screen = LevelOnTop(g, 1);
                     if (screen == null)
                     {
                         return;
@@ -457,11 +458,7 @@ namespace Pelravo.Tests
             GameHarness.Run(ToLevelSelection + "D\nwait 1000\nSpace\nwait 4300\nwait 4000\n",
                 delegate(HookedGame g)
                 {
-                    if (GameHarness.TopScreen(g) is LevelSelection)
-                    {
-                        CompleteLevelsBefore(1);
-                    }
-                    SinglePlayerGame screen = GameHarness.TopScreen(g) as SinglePlayerGame;
+                    SinglePlayerGame screen = LevelOnTop(g, 1);
                     if (screen == null || screen.CurrentGameState != GameState.InProgress)
                     {
                         return;
@@ -521,11 +518,7 @@ namespace Pelravo.Tests
                 + "Pad1.X\nwait 200\nPad1.X\nwait 200\nPad1.X\nwait 200\nPad1.X\nwait 200\nPad1.X\nwait 200\nPad1.X\nwait 1000\n",
                 delegate(HookedGame g)
                 {
-                    if (GameHarness.TopScreen(g) is LevelSelection)
-                    {
-                        CompleteLevelsBefore(1);
-                    }
-                    SinglePlayerGame screen = GameHarness.TopScreen(g) as SinglePlayerGame;
+                    SinglePlayerGame screen = LevelOnTop(g, 1);
                     if (screen == null || screen.CurrentGameState != GameState.InProgress)
                     {
                         return;
