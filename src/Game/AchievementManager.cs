@@ -67,12 +67,11 @@ namespace Pelravo.Game
         public void Update(GameTime gameTime)
         {
             GameSettings settings = GameSettings.Default;
-            int levels = 0, completed = 0, aPlusRanks = 0, aRanks = 0, bRanks = 0, cRanks = 0;
+            int completed = 0, aPlusRanks = 0, aRanks = 0, bRanks = 0, cRanks = 0;
 
             for (int level = 1; level < settings.Rankings.Length; level++)
             {
                 Ranking rank = settings.Rankings[level];
-                levels++;
                 if (rank != Ranking.None)
                     completed++;
                 if (rank == Ranking.APlus)
@@ -97,7 +96,7 @@ namespace Pelravo.Game
                 Award(5);
             if (bRanks >= RanksForArtist)
                 Award(6);
-            if (aRanks == levels)
+            if (aRanks == settings.Rankings.Length - 1)
                 Award(7);
         }
 

@@ -65,7 +65,6 @@ namespace Pelravo.Game
         static int width;
         static int height;
         static float elapsedTimeThisFrameInMs;
-        static float moveFactorPerSecond;
         static Matrix defaultProjectionMatrix;
         static Matrix halfProjectionMatrix;
         static Viewport defaultViewport;
@@ -139,7 +138,7 @@ namespace Pelravo.Game
         /// </summary>
         public static float MoveFactorPerSecond
         {
-            get { return moveFactorPerSecond; }
+            get { return elapsedTimeThisFrameInMs / 1000.0f; }
         }
 
         /// <summary>
@@ -214,7 +213,7 @@ namespace Pelravo.Game
         public static bool HandlePlayerSignOut = false;
 
         /// <summary>
-        /// The Guide's answer; the marketplace stand-in never sells, so this stays true.
+        /// The Guide's answer: true while the game has not been bought.
         /// </summary>
         public static bool IsTrialMode
         {
@@ -339,7 +338,6 @@ namespace Pelravo.Game
         protected override void Update(GameTime gameTime)
         {
             elapsedTimeThisFrameInMs = (float)gameTime.ElapsedGameTime.TotalMilliseconds;
-            moveFactorPerSecond = elapsedTimeThisFrameInMs / 1000.0f;
 
             Input.Update();
             Sound.Update();
@@ -348,7 +346,7 @@ namespace Pelravo.Game
         }
 
         /// <summary>
-        /// Runs the screens; subclasses draw here.
+        /// Draws the frame; does nothing here, subclasses run their screens in it.
         /// </summary>
         protected virtual void Render(GameTime gameTime)
         {

@@ -1,6 +1,5 @@
 /*
- * Numbers the players from 1, as the settings and rumble calls take them. Declared here, not as
- * Pelravo.Players, so that a namespace of that name can never shadow it.
+ * Numbers the players from 1, as the settings and rumble calls take them.
  */
 namespace Pelravo.GameScreens
 {

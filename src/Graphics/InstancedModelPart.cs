@@ -38,7 +38,6 @@ namespace Pelravo.Graphics
         /// </summary>
         ushort[] indices;
         IndexBuffer indexBuffer;
-        InstancingTechnique instancingTechnique;
 
         Matrix[] batchTransforms;
         Vector4[] batchTints;
@@ -110,7 +109,6 @@ namespace Pelravo.Graphics
             vertexBuffer = orig.vertexBuffer;
             indices = orig.indices;
             indexBuffer = orig.indexBuffer;
-            instancingTechnique = orig.instancingTechnique;
 
             effect = orig.effect.Clone(graphicsDevice);
             techniqueChanged = true;
@@ -121,14 +119,12 @@ namespace Pelravo.Graphics
         }
 
         /// <summary>
-        /// Builds the index buffer for the technique. For vertex fetch instancing the part's
+        /// Builds the index buffer for vertex fetch instancing, the only technique: the part's
         /// indices are repeated once per instance of a batch, each copy shifted by the vertex
         /// count, so the shader can tell from an index which instance and which vertex it is.
         /// </summary>
         internal void Initialize(InstancingTechnique technique)
         {
-            instancingTechnique = technique;
-
             ushort[] batchIndices = new ushort[indices.Length * MaxInstances];
             for (int i = 0; i < MaxInstances; i++)
             {
@@ -142,13 +138,10 @@ namespace Pelravo.Graphics
 
         /// <summary>
         /// Draws one copy of the part per entry of instanceTransforms, with the tint at the same
-        /// index, MaxInstances copies per draw call.
+        /// index, MaxInstances copies per draw call, using the index buffer Initialize built.
         /// </summary>
         internal void Draw(InstancingTechnique inst, RenderingTechnique rt, Matrix[] instanceTransforms, Vector4[] tintInstances, Matrix view, Matrix projection)
         {
-            if (inst != instancingTechnique)
-                Initialize(inst);
-
             if (techniqueChanged)
             {
                 effect.CurrentTechnique = effect.Techniques[rt.ToString()];

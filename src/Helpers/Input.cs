@@ -34,7 +34,8 @@ namespace Pelravo.Helpers
         public static int CurrentPlayer = 0;
 
         /// <summary>
-        /// True once a second player has joined with PollPlayer(2).
+        /// Set when a second player joins with PollPlayer(2); leaving the multiplayer level
+        /// selection clears it.
         /// </summary>
         public static bool PlayerTwoActive = false;
 
