@@ -21,7 +21,7 @@ namespace Pelravo.Game
             m.Forward = PlayerDirection;
             m.Up = PlayerUp;
             // Right is derived from up and forward so the three axes stay consistent.
-            m.Right = Vector3.Cross(PlayerUp, PlayerDirection);
+            m.Right = Vector3.Cross(PlayerDirection, PlayerUp);
             position = PlayerPosition + Vector3.TransformNormal(DesiredPositionOffset, m);
 
             view = Matrix.CreateLookAt(position, PlayerPosition, PlayerUp);

@@ -148,9 +148,9 @@ namespace Pelravo.Game
 
             if (this.bounds != null)
             {
-                // position has not been assigned yet and is still Vector3.Zero here, so the bounds
-                // are moved to the origin.
-                this.bounds.Move(this.position);
+                // position is only assigned by Reset, so the bounds are placed at the start
+                // position.
+                this.bounds.Move(this.resetPosition);
             }
 
         }

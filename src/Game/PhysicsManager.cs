@@ -17,10 +17,16 @@
             List<CollisionBox> collisionObjects = new List<CollisionBox>();
 
             /// <summary>
-            /// Index of the box the player last landed on; it is written only by the axis-1 case of
-            /// PlayerWorldIntersection.
+            /// Index of the box the player last landed on; it is written by the axis-1 case of
+            /// PlayerWorldIntersection, and Clear puts it back to none.
             /// </summary>
             int lastCollisionIndex= -10;
+
+            /// <summary>
+            /// How far past a face the player is put, so that they end up outside the box, whose
+            /// faces count as inside.
+            /// </summary>
+            const float Separation = 0.01f;
             public PhysicsManager()
             {
             }
@@ -28,6 +34,7 @@
             public void Clear()
             {
                 collisionObjects.Clear();
+                lastCollisionIndex = -10;
             }
 
             public void RegisterPhysicalObject(CollisionBox obj)
@@ -38,20 +45,20 @@
 
             public void PlayerDynamicWorldIntersetion(Player player)
             {
-                // Acts only while the player is grounded and the recorded landing box is dynamic.
+                // Acts only while the player is grounded on a recorded landing box that is dynamic.
                 // The player is put back on the box's top face either when the box has moved up
                 // into them or when HoveringAbove reports them over it.
-                if (player.IsOnGround && collisionObjects[lastCollisionIndex].IsDynamic)
+                if (player.IsOnGround && lastCollisionIndex >= 0 && collisionObjects[lastCollisionIndex].IsDynamic)
                 {
                     CollisionBox collObj = collisionObjects[lastCollisionIndex];
 
                     if (collObj.PointInside(player.position))
                     {
-                        player.position.Y = collObj.max.Y + float.Epsilon;
+                        player.position.Y = collObj.max.Y + Separation;
                     }
                     else if (collObj.HoveringAbove(player.position))
                     {
-                        player.position.Y = collObj.max.Y + float.Epsilon;
+                        player.position.Y = collObj.max.Y + Separation;
                     }
                 }
                 
@@ -81,29 +88,29 @@
                             switch (axis)
                             {
                                 case 0:
-                                    player.position.X = coll.max.X + float.Epsilon;
+                                    player.position.X = coll.max.X + Separation;
                                     break;
                                 // Only a top-face hit returns true. It records the box for
                                 // PlayerDynamicWorldIntersection and zeroes the camera velocity,
                                 // which needs player.Camera to be a ChaseCamera or the cast
                                 // throws.
                                 case 1:
-                                    player.position.Y = coll.max.Y + float.Epsilon;
+                                    player.position.Y = coll.max.Y + Separation;
                                     collisionIndex = i;
                                     lastCollisionIndex = i;
                                     ((Pelravo.Game.ChaseCamera)(player.Camera)).Velocity = Vector3.Zero;
                                     return true;
                                 case 2:
-                                    player.position.Z = coll.max.Z + float.Epsilon;
+                                    player.position.Z = coll.max.Z + Separation;
                                     break;
                                 case 3:
-                                    player.position.X = coll.min.X - float.Epsilon;
+                                    player.position.X = coll.min.X - Separation;
                                     break;
                                 case 4:
-                                    player.position.Y = coll.min.Y - float.Epsilon;
+                                    player.position.Y = coll.min.Y - Separation;
                                     break;
                                 case 5:
-                                    player.position.Z = coll.min.Z - float.Epsilon;
+                                    player.position.Z = coll.min.Z - Separation;
                                     break;
 
                             }

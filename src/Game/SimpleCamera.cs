@@ -94,7 +94,7 @@ namespace Pelravo.Game
             // The offsets are written straight into the translation row of the rotation matrix,
             // and the result is used as the view matrix without being inverted. Moving therefore
             // acts on the view, not on a camera position in the world.
-            cameraRotation = Matrix.CreateRotationZ(xRot) * Matrix.CreateRotationY(yRot);
+            cameraRotation = Matrix.CreateRotationX(xRot) * Matrix.CreateRotationY(yRot);
 
             cameraRotation.M41 = x;
             cameraRotation.M42 = y;

@@ -730,6 +730,11 @@ namespace Pelravo.Levels
                     // With 25 blocks that means at least 16.
                     if (PercentColoured > 60)
                     {
+                        // The running combo ends with the level, so it may be the top combo.
+                        if (combo > topCombo)
+                        {
+                            topCombo = combo;
+                        }
                         game.CurrentGameState = GameState.Won;
                     }
                     else

@@ -378,7 +378,11 @@ namespace Pelravo.Levels
                     // Strictly more than 60 percent is needed. Reaching the goal with less only
                     // raises TooEarlyAtGoal.
                     if (PercentColoured > 60)
+                    {
+                        if (combo > topCombo)
+                            topCombo = combo;
                         game.CurrentGameState = GameState.Won;
+                    }
                     else game.TooEarlyAtGoal = true;
                 }
                 else if (justDidStyle)

@@ -330,6 +330,7 @@ namespace Pelravo.Levels
                     // arrived too early.
                     if (PercentColoured > 60)
                     {
+                        if (combo > topCombo) { topCombo = combo; }
                         game.CurrentGameState = GameScreens.GameState.Won;
                         
                     }

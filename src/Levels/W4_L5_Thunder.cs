@@ -259,7 +259,11 @@ namespace Pelravo.Levels
                         styleMultiplier--;
                     // Strictly more than 60 percent is needed to win.
                     if (PercentColoured > 60)
+                    {
+                        if (combo > topCombo)
+                            topCombo = combo;
                         game.CurrentGameState = GameState.Won;
+                    }
                     else game.TooEarlyAtGoal = true;
                 }
                 else if (justDidStyle)
