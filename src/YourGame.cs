@@ -175,6 +175,8 @@ namespace Pelravo
             ThunderRenderer.Dispose();
             PencilRenderer.Dispose();
             TransitionRenderer.Dispose();
+
+            base.Dispose(disposing);
         }
 
         public static bool InGame

@@ -362,12 +362,12 @@ namespace Pelravo.GameScreens
                     2
                 );
 
-            // The texture's X follows the scroll, but its Y and size come only from percentages of
-            // the real screen. Example at 1280x720: X 40% = 512, Y 13% = 93, width 50% = 640,
-            // height 88% = 633.
+            // The texture's X follows the scroll in real pixels, and its Y and size come only from
+            // percentages of the real screen. Example at 1280x720: X 40% = 512, Y 13% = 93, width
+            // 50% = 640, height 88% = 633.
             game.ControllerTexture.RenderOnScreen
                 (
-                    (int)(page * 1280 - CurrentScreenPosX / ScreenWidth * 1280 + PercentController.X * .01f * ScreenWidth),
+                    (int)(page * ScreenWidth - CurrentScreenPosX + PercentController.X * .01f * ScreenWidth),
                     (int)(PercentController.Y * .01f * ScreenHeight), 
                     (int)(PercentController.Width * .01f * ScreenWidth), 
                     (int)(PercentController.Height * .01f * ScreenHeight),
@@ -842,11 +842,11 @@ namespace Pelravo.GameScreens
                     0.3f
                 );
 
-            // As on the controls page, only X follows the scroll. The picture stays at its
-            // percentage Y and size.
+            // As on the controls page, only X follows the scroll, in real pixels. The picture stays
+            // at its percentage Y and size.
             game.FlloydTexture.RenderOnScreen
                 (
-                    (int)(page * 1280 - CurrentScreenPosX / ScreenWidth * 1280 + PercentFlloyd.X * .01f * ScreenWidth),
+                    (int)(page * ScreenWidth - CurrentScreenPosX + PercentFlloyd.X * .01f * ScreenWidth),
                     (int)(PercentFlloyd.Y * .01f * ScreenHeight),
                     (int)(PercentFlloyd.Width * .01f * ScreenWidth),
                     (int)(PercentFlloyd.Height * .01f * ScreenHeight),

@@ -672,7 +672,7 @@ namespace Pelravo.GameScreens
                 // The icon grows and shrinks by up to 10% of its size. The position moves back by
                 // half that amount so the icon stays centred.
                 Rectangle destRanking = new Rectangle((int)(CurrentScale * ((level.Level * ScreenWidth) + DestRanking.X) - CurrentScreenPosX + (ZoomPercent * (CurrentScreenPosX + (ScreenWidth / 10))) - (0.05f * DestRanking.Width * (float)Math.Sin(currentPulsateRankingTime))),
-                                                      (int)(CurrentScale * ((level.World * ScreenHeight) + DestRanking.Y) - CurrentScreenPosY + (ZoomPercent * (CurrentScreenPosY + (ScreenHeight / 10))) - (0.05f * DestRanking.Width * (float)Math.Sin(currentPulsateRankingTime))) - (int)FadeInVerticalOffset,
+                                                      (int)(CurrentScale * ((level.World * ScreenHeight) + DestRanking.Y) - CurrentScreenPosY + (ZoomPercent * (CurrentScreenPosY + (ScreenHeight / 10))) - (0.05f * DestRanking.Height * (float)Math.Sin(currentPulsateRankingTime))) - (int)FadeInVerticalOffset,
                                                       (int)(CurrentScale * (DestRanking.Width + (0.1f * DestRanking.Width * (float)(Math.Sin(currentPulsateRankingTime))))),
                                                       (int)(CurrentScale * (DestRanking.Height + (0.1f * DestRanking.Height * (float)Math.Sin(currentPulsateRankingTime)))));
 

@@ -79,11 +79,11 @@ namespace Pelravo.GameScreens
             PlayerTwoState = GameState.Starting;
             p2FadeInTime = 0;
 
-            // p2Rect starts one pixel past the midpoint. On odd widths the two halves differ by
-            // one pixel.
+            // p2Rect starts at the midpoint and runs to the screen's edge. On odd widths the two
+            // halves differ by one pixel.
             p1Rect = new Rectangle(0, 0, BaseGame.Width / 2, BaseGame.Height);
-            p2Rect = new Rectangle(BaseGame.Width / 2 + 1, 0,
-                BaseGame.Width / 2, BaseGame.Height);
+            p2Rect = new Rectangle(BaseGame.Width / 2, 0,
+                BaseGame.Width - BaseGame.Width / 2, BaseGame.Height);
 
             // The percent rectangles are scaled to screen size: at 1280x720, (10, 73, 10, 17)
             // becomes (128, 525, 128, 122).
@@ -352,12 +352,12 @@ namespace Pelravo.GameScreens
                     break;
 
                 case 2:
-                    game.ComboMeterTexture.RenderOnScreen(DestComboMeter, 2 * SourceComboMeter.Width + 1, 0,
+                    game.ComboMeterTexture.RenderOnScreen(DestComboMeter, 2 * (SourceComboMeter.Width + 1), 0,
                         SourceComboMeter.Width, SourceComboMeter.Height);
                     break;
 
                 case 3:
-                    game.ComboMeterTexture.RenderOnScreen(DestComboMeter, 3 * SourceComboMeter.Width + 1, 0,
+                    game.ComboMeterTexture.RenderOnScreen(DestComboMeter, 3 * (SourceComboMeter.Width + 1), 0,
                         SourceComboMeter.Width, SourceComboMeter.Height);
                     break;
 
@@ -372,7 +372,7 @@ namespace Pelravo.GameScreens
                     break;
 
                 case 6:
-                    game.ComboMeterTexture.RenderOnScreen(DestComboMeter, 2 * SourceComboMeter.Width + 1, SourceComboMeter.Height + 1,
+                    game.ComboMeterTexture.RenderOnScreen(DestComboMeter, 2 * (SourceComboMeter.Width + 1), SourceComboMeter.Height + 1,
                         SourceComboMeter.Width, SourceComboMeter.Height);
                     break;
             }
@@ -393,12 +393,12 @@ namespace Pelravo.GameScreens
                     break;
 
                 case 2:
-                    game.ComboMeterTexture.RenderOnScreen(P2DestComboMeter, 2 * SourceComboMeter.Width + 1, 0,
+                    game.ComboMeterTexture.RenderOnScreen(P2DestComboMeter, 2 * (SourceComboMeter.Width + 1), 0,
                         SourceComboMeter.Width, SourceComboMeter.Height);
                     break;
 
                 case 3:
-                    game.ComboMeterTexture.RenderOnScreen(P2DestComboMeter, 3 * SourceComboMeter.Width + 1, 0,
+                    game.ComboMeterTexture.RenderOnScreen(P2DestComboMeter, 3 * (SourceComboMeter.Width + 1), 0,
                         SourceComboMeter.Width, SourceComboMeter.Height);
                     break;
 
@@ -413,7 +413,7 @@ namespace Pelravo.GameScreens
                     break;
 
                 case 6:
-                    game.ComboMeterTexture.RenderOnScreen(P2DestComboMeter, 2 * SourceComboMeter.Width + 1, SourceComboMeter.Height + 1,
+                    game.ComboMeterTexture.RenderOnScreen(P2DestComboMeter, 2 * (SourceComboMeter.Width + 1), SourceComboMeter.Height + 1,
                         SourceComboMeter.Width, SourceComboMeter.Height);
                     break;
             }
@@ -737,9 +737,12 @@ namespace Pelravo.GameScreens
                             TextureFont.WriteTextViaCenterPosition(960, 400, "Draw",
                                 textColour, 1f);
                         }
-                        // if the player selects continue, we exit the game and return to the menu
+                        // if the player selects continue, we exit the game and return to the menu;
+                        // player two continues with their own pad.
+                        Helper.Input.CurrentPlayer = 1;
                         if (Helper.Input.GamePadAJustPressed || Helper.Input.KeyboardKeyJustPressed(Keys.Space))
                             Terminate();
+                        Helper.Input.CurrentPlayer = 0;
                     }
 
                     break;

@@ -184,6 +184,7 @@ namespace Pelravo.GameScreens
         public virtual void Dispose()
         {
             this.level.Dispose();
+            spriteBatch.Dispose();
         }
 
         

@@ -291,11 +291,11 @@ namespace Pelravo.GameScreens
                         game.ComboMeterTexture.RenderOnScreen(DestComboMeter, SourceComboMeter.Width + 1, 0, SourceComboMeter.Width, SourceComboMeter.Height);
                         break;
                     case (2):
-                        // For ring 2 the source X is 2*128+1 = 257.
-                        game.ComboMeterTexture.RenderOnScreen(DestComboMeter, 2 * SourceComboMeter.Width + 1, 0, SourceComboMeter.Width, SourceComboMeter.Height);
+                        // For ring 2 the source X is 2*129 = 258.
+                        game.ComboMeterTexture.RenderOnScreen(DestComboMeter, 2 * (SourceComboMeter.Width + 1), 0, SourceComboMeter.Width, SourceComboMeter.Height);
                         break;
                     case (3):
-                        game.ComboMeterTexture.RenderOnScreen(DestComboMeter, 3 * SourceComboMeter.Width + 1, 0, SourceComboMeter.Width, SourceComboMeter.Height);
+                        game.ComboMeterTexture.RenderOnScreen(DestComboMeter, 3 * (SourceComboMeter.Width + 1), 0, SourceComboMeter.Width, SourceComboMeter.Height);
                         break;
                     case (4):
                         // Ring 4 wraps to the second row at Y = 129.
@@ -305,7 +305,7 @@ namespace Pelravo.GameScreens
                         game.ComboMeterTexture.RenderOnScreen(DestComboMeter, SourceComboMeter.Width + 1, SourceComboMeter.Height + 1, SourceComboMeter.Width, SourceComboMeter.Height);
                         break;
                     case (6):
-                        game.ComboMeterTexture.RenderOnScreen(DestComboMeter, 2 * SourceComboMeter.Width + 1, SourceComboMeter.Height + 1, SourceComboMeter.Width, SourceComboMeter.Height);
+                        game.ComboMeterTexture.RenderOnScreen(DestComboMeter, 2 * (SourceComboMeter.Width + 1), SourceComboMeter.Height + 1, SourceComboMeter.Width, SourceComboMeter.Height);
                         break;
                 }
                 // The number is written at a fixed point over the meter. It does not scale with
@@ -313,9 +313,9 @@ namespace Pelravo.GameScreens
                 TextureFont.WriteTextViaCenterPosition(1152, 98, "" + level.Multiplier, Color.Yellow, .65f);
             }
 
-            // A lost controller forces the pause every frame it stays disconnected, and the menu
-            // layout is saved each time too.
-            if (!Input.IsGamePadConnected)
+            // A lost controller forces the pause, and the notice layout is saved once, on the first
+            // frame it is found missing; the pause then holds while it stays disconnected.
+            if (!Input.IsGamePadConnected && !paused)
             {
                 // Forcing the pause instead of toggling it keeps the game paused for as long as
                 // the pad is missing.

@@ -343,7 +343,7 @@ namespace Pelravo.Tests
             bool wasOnGround1 = false, wasOnGround2 = false;
             MultiPlayerGame played = null;
             GameHarness.Run(GameHarness.ToMainMenu + "S\nwait 300\nS\nwait 300\nSpace\nwait 4000\nPad2.Start\nwait 2000\nSpace\nwait 5000\n"
-                + "Pad2.LeftStick=0,1 for=400\nwait 110000\n",
+                + "Pad2.LeftStick=0,1 for=400\nwait 110000\nPad2.A\nwait 300\n",
                 delegate(HookedGame g)
                 {
                     MultiPlayerGame screen = GameHarness.TopScreen(g) as MultiPlayerGame;
@@ -406,6 +406,12 @@ namespace Pelravo.Tests
             Assert.True(((MultiPlayerLevel)played.Level).PlayerOneOwns > ((MultiPlayerLevel)played.Level).PlayerTwoOwns);
             Assert.Equal(GameState.Won, played.CurrentGameState);
             Assert.Equal(GameState.Lost, played.PlayerTwoState);
+            // Player two's own A on the results ends the match.
+            Assert.True(played.Quit);
+            // The halves meet at the middle, and player two's ends at the screen's edge.
+            Rectangle left = played.RetrievePlayerRectangle(0).Value, right = played.RetrievePlayerRectangle(1).Value;
+            Assert.Equal(left.X + left.Width, right.X);
+            Assert.Equal(BaseGame.Width, right.X + right.Width);
         }
 
         // ------------------------------------------------------------------ rules
