@@ -85,7 +85,7 @@ namespace Pelravo.Graphics
                 String technique = "Tiles";
                 Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques[technique];
                 
-                Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+                Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
                 Game.PostProcess.Begin();
                 Game.PostProcess.CurrentTechnique.Passes[0].Begin();
                 // Only this player's rectangle of the scene is drawn through the Tiles effect,

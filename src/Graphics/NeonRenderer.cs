@@ -92,7 +92,7 @@ namespace Pelravo.Graphics
             Game.Level.particleRing.IsActive = interim;
             BaseGame.Device.SetRenderTarget(0, rTargetTwo);
             BaseGame.Device.Clear(Color.Black);
-            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
             // The normal-depth data is read back from the first target after drawing to the second
             // target begins, so the shader samples a finished buffer.
             normalDepthTexture = rTargetOne.GetTexture();
@@ -121,7 +121,7 @@ namespace Pelravo.Graphics
             #region Perform Edge Detection On Art Objects
             BaseGame.Device.SetRenderTarget(0, null);
             BaseGame.Device.Clear(Color.Black);
-            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
             // Edge width and intensity are still those set in the block pass; only the colour
             // changes.
             normalDepthTexture = rTargetOne.GetTexture();
@@ -148,7 +148,7 @@ namespace Pelravo.Graphics
             // pass below steps one texel in y. Two passes of N taps give the same result as a
             // single N-by-N kernel.
             SetBlurEffectParameters(1.0f / rTargetOne.Width, 0);
-            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
             Game.PostProcess.Begin();
             Game.PostProcess.CurrentTechnique.Passes[0].Begin();
             Game.DrawingBatch.Draw(resolvedTexture, Vector2.Zero, Color.White);
@@ -157,7 +157,7 @@ namespace Pelravo.Graphics
             Game.PostProcess.End();
             SetBlurEffectParameters(0, 1.0f / rTargetOne.Height);
             BaseGame.Device.SetRenderTarget(0, rTargetTwo);
-            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
             Game.PostProcess.Begin();
             Game.PostProcess.CurrentTechnique.Passes[0].Begin();
             // The horizontal result from the first target feeds the vertical pass, which writes
@@ -173,7 +173,7 @@ namespace Pelravo.Graphics
             // The normal-depth slot is reused to pass the unblurred outlined image into the
             // bloom-combine shader.
             parameters["NormalDepthTexture"].SetValue(resolvedTexture);
-            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
             Game.PostProcess.Begin();
             Game.PostProcess.CurrentTechnique.Passes[0].Begin();
             // Draws the texture taken earlier from the second target, which the vertical blur has
@@ -234,7 +234,7 @@ namespace Pelravo.Graphics
             }
             BaseGame.Device.SetRenderTarget(0, rTargetTwo);
             BaseGame.Device.Clear(Color.Black);
-            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
             normalDepthTexture = rTargetOne.GetTexture();
             parameters["NormalDepthTexture"].SetValue(normalDepthTexture);
             parameters["EdgeColour"].SetValue(PlayerOneEdgeColour);
@@ -273,7 +273,7 @@ namespace Pelravo.Graphics
             #region Perform Edge Detection On Art Objects
             BaseGame.Device.SetRenderTarget(0, null);
             BaseGame.Device.Clear(Color.Black);
-            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
             normalDepthTexture = rTargetOne.GetTexture();
             parameters["NormalDepthTexture"].SetValue(normalDepthTexture);
             parameters["EdgeColour"].SetValue(PlayerTwoEdgeColour);
@@ -295,7 +295,7 @@ namespace Pelravo.Graphics
             effectType = "GaussianBlur";
             Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques[effectType];
             SetBlurEffectParameters(1.0f / rTargetOne.Width, 0);
-            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
             Game.PostProcess.Begin();
             Game.PostProcess.CurrentTechnique.Passes[0].Begin();
             Game.DrawingBatch.Draw(resolvedTexture, Vector2.Zero, Color.White);
@@ -304,7 +304,7 @@ namespace Pelravo.Graphics
             Game.PostProcess.End();
             SetBlurEffectParameters(0, 1.0f / rTargetOne.Height);
             BaseGame.Device.SetRenderTarget(0, rTargetTwo);
-            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
             Game.PostProcess.Begin();
             Game.PostProcess.CurrentTechnique.Passes[0].Begin();
             Game.DrawingBatch.Draw(rTargetOne.GetTexture(), Vector2.Zero, Color.White);
@@ -316,7 +316,7 @@ namespace Pelravo.Graphics
             Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques[effectType];
             BaseGame.Device.SetRenderTarget(0, null);
             parameters["NormalDepthTexture"].SetValue(resolvedTexture);
-            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
             Game.PostProcess.Begin();
             Game.PostProcess.CurrentTechnique.Passes[0].Begin();
             Game.DrawingBatch.Draw(compositedSceneTexture, Vector2.Zero, Color.White);

@@ -22,8 +22,8 @@ namespace Pelravo.Graphics
 
         public PencilRenderer(PelravoGame Game) : base(Game) 
         {
-            // Both constructors load the same sketch texture; Dispose releases it, so each
-            // renderer owns its own copy.
+            // Both constructors load the same sketch texture. The content manager keeps it and
+            // hands the same copy to every renderer that loads it.
             sketchTexture = BaseGame.Content.Load<Texture2D>(Path.Combine(Directories.ContentDirectory, "SketchTexture2"));
             sketchJitter = Vector2.Zero;
         }
@@ -35,13 +35,12 @@ namespace Pelravo.Graphics
         }
 
         /// <summary>
-        /// The base is disposed first, then the sketch texture this class loaded.
+        /// Only the base is disposed: the sketch texture belongs to the content manager, which
+        /// shares it with other renderers.
         /// </summary>
         public override void Dispose()
         {
             base.Dispose();
-
-            sketchTexture.Dispose();
         }
 
         public override void Render()
@@ -147,15 +146,14 @@ namespace Pelravo.Graphics
                 Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques[techniqueHandle];
 
                 // Quad drawing
-                Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+                Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
     
-                // The sprite batch is begun with SaveStateMode.None and before the effect, so the
-                // effect's pass overrides the sprite pixel shader for the quad.
+                // The sprite batch is begun in Immediate mode, with SaveStateMode.None and before
+                // the effect, so the effect's pass overrides the sprite pixel shader for the quad.
                 Game.PostProcess.Begin();
                 Game.PostProcess.CurrentTechnique.Passes[0].Begin();
                     Game.DrawingBatch.Draw(rTargetTwo.GetTexture(), Vector2.Zero, Color.White);
-                    // The batch is ended inside the pass because a deferred batch only submits
-                    // geometry at End.
+                    // The batch is ended inside the pass, before the effect ends.
                     Game.DrawingBatch.End();
                 Game.PostProcess.CurrentTechnique.Passes[0].End();
                 Game.PostProcess.End();

@@ -21,10 +21,10 @@ namespace Pelravo.Graphics
         /// </summary>
         protected float timeToNextJitter;
         /// <summary>
-        /// A period in milliseconds. At 0.075, a 16 ms frame leaves the timer at about -15.9, and
-        /// adding 0.075 back keeps it below zero, so the jitter is re-rolled on every frame.
+        /// A period in milliseconds: with 16 ms frames the jitter is re-rolled about every 5
+        /// frames.
         /// </summary>
-        protected readonly float SketchJitterSpeed = 0.075f;  // How often to jitter the sketch texture
+        protected readonly float SketchJitterSpeed = 75.0f;  // How often to jitter the sketch texture
 
         protected Vector3 EdgeColour = new Vector3(0.0f, 0.0f, 0.0f);
 
@@ -42,10 +42,13 @@ namespace Pelravo.Graphics
             this.timeToNextJitter = this.SketchJitterSpeed;
         }
 
+        /// <summary>
+        /// The sketch texture belongs to the content manager, which shares it with other
+        /// renderers, so only the base is disposed.
+        /// </summary>
         public override void Dispose()
         {
             base.Dispose();
-            this.sketchTexture.Dispose();
         }
 
         
@@ -116,8 +119,9 @@ namespace Pelravo.Graphics
             Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques[Technique];
 
 
-            // Deferred sprites draw at End, which must fall inside the effect pass.
-            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+            // In Immediate mode the batch sets its states at Begin and draws at once, so the effect
+            // begun after it shades the quad.
+            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
             Game.PostProcess.Begin();
             Game.PostProcess.CurrentTechnique.Passes[0].Begin();
             Game.DrawingBatch.Draw(rTargetTwo.GetTexture(), Vector2.Zero, Color.White);

@@ -64,10 +64,13 @@ namespace Pelravo.Graphics
             this.randTexture.SetData<float>(RandData);
         }
 
+        /// <summary>
+        /// Releases the random texture this renderer made; the sketch texture belongs to the
+        /// content manager, which shares it with other renderers.
+        /// </summary>
         public override void Dispose()
         {
             base.Dispose();
-            this.sketchTexture.Dispose();
             this.randTexture.Dispose();
         }
 
@@ -161,8 +164,9 @@ namespace Pelravo.Graphics
             Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques[Technique];
 
 
-            // Deferred sprites draw at End, which must fall inside the effect pass.
-            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+            // In Immediate mode the batch sets its states at Begin and draws at once, so the effect
+            // begun after it shades the quad.
+            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
             Game.PostProcess.Begin();
             Game.PostProcess.CurrentTechnique.Passes[0].Begin();
             Game.DrawingBatch.Draw(rTargetTwo.GetTexture(), Vector2.Zero, Color.White);

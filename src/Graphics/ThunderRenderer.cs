@@ -83,7 +83,7 @@ namespace Pelravo.Graphics
             parameters["NormalDepthTexture"].SetValue(normalDepthTexture);
             String effectType = "EdgeDetect";
             Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques[effectType];
-            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
             Game.PostProcess.Begin();
             Game.PostProcess.CurrentTechnique.Passes[0].Begin();
             // The lit scene is drawn once over the whole screen, and the shader darkens pixels

@@ -89,9 +89,9 @@ namespace Pelravo.Graphics
             Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques[Technique];
 
 
-            // With Deferred sorting the sprite is only drawn at End, so End must come before the
-            // pass ends for the shader to apply.
-            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+            // In Immediate mode the batch sets its states at Begin and draws at once, so the effect
+            // begun after it shades the quad.
+            Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
             Game.PostProcess.Begin();
             Game.PostProcess.CurrentTechnique.Passes[0].Begin();
             Game.DrawingBatch.Draw(rTargetTwo.GetTexture(), Vector2.Zero, Color.White);

@@ -67,32 +67,39 @@ namespace Pelravo.Shaders
                         // last xRotationOffset.
                         xRotationOffset = 0f;
                         diffuseTexture.SetValue(ToonCube);
+                        skyCubeMapTexture = ToonCube;
                         break;
                     case SkyCube.Sketch:
                         xRotationOffset = 0f;
                         diffuseTexture.SetValue(SketchCube);
+                        skyCubeMapTexture = SketchCube;
                         break;
                     case SkyCube.Neon:
                         xRotationOffset = 0f;
                         diffuseTexture.SetValue(NeonCube);
+                        skyCubeMapTexture = NeonCube;
                         break;
                     case SkyCube.Blocky:
                         // Blocky turns the sky a quarter of pi, 45 degrees, about the Y axis, even
                         // though the field name says x.
                         xRotationOffset = MathHelper.Pi / 4f;
                         diffuseTexture.SetValue(BlockyCube);
+                        skyCubeMapTexture = BlockyCube;
                         break;
                     case SkyCube.Thunder:
                         xRotationOffset = 0f;
                         diffuseTexture.SetValue(ThunderCube);
+                        skyCubeMapTexture = ThunderCube;
                         break;
                     case SkyCube.ThunderMenu:
                         xRotationOffset = 0f;
                         diffuseTexture.SetValue(ThunderMenuCube);
+                        skyCubeMapTexture = ThunderMenuCube;
                         break;
                     case SkyCube.BuyCube:
                         xRotationOffset = 0f;
                         diffuseTexture.SetValue(BuyCube);
+                        skyCubeMapTexture = BuyCube;
                         break;
                 }
                 // Sets the rotation offset

@@ -43,8 +43,8 @@ namespace Pelravo.Sounds
             }
             catch (Exception ex)
             {
-                // Failure is logged rather than thrown so the game still runs without audio; the
-                // volume methods still dereference the categories.
+                // Failure is logged rather than thrown so the game still runs without audio; every
+                // method then returns at once, as the sound bank is null.
                 Log.Write("Failed to create sound class: " + ex);
             }
         }
@@ -70,12 +70,16 @@ namespace Pelravo.Sounds
         /// </summary>
         public static void PlayStatic()
         {
+            if (soundBank == null)
+                return;
             loopableSounds.SetVolume(0);
             Play(SoundFiles.Static);
         }
 
         public static void Play(SoundFiles sound)
         {
+            if (soundBank == null)
+                return;
             // Each named play restores music and effects to the user volume and mutes the loopable
             // category, undoing any crossfade in progress.
             musicCategory.SetVolume(GameSettings.Default.Volume);
@@ -94,12 +98,16 @@ namespace Pelravo.Sounds
         /// </summary>
         public static void Crossfade(float staticVolume)
         {           
+            if (soundBank == null)
+                return;
             musicCategory.SetVolume(GameSettings.Default.Volume * (1 - staticVolume));
             loopableSounds.SetVolume(GameSettings.Default.Volume * staticVolume);
         }
 
         public static void StopMusic()
         {
+            if (soundBank == null)
+                return;
             musicCategory.Stop(AudioStopOptions.AsAuthored);
             loopableSounds.Stop(AudioStopOptions.AsAuthored);
             defaultSounds.Stop(AudioStopOptions.AsAuthored);
@@ -108,6 +116,8 @@ namespace Pelravo.Sounds
 
         public static void SetVolume()
         {            
+            if (soundBank == null)
+                return;
             musicCategory.SetVolume(GameSettings.Default.Volume);
             defaultSounds.SetVolume(GameSettings.Default.Volume);
             loopableSounds.SetVolume(0);
