@@ -43,8 +43,8 @@ namespace Pelravo.Sounds
             }
             catch (Exception ex)
             {
-                // Failure is logged rather than thrown so the game still runs without audio; every
-                // method then returns at once, as the sound bank is null.
+                // Failure is logged rather than thrown so the game still runs without audio; the
+                // play and volume methods then return at once, as the sound bank is null.
                 Log.Write("Failed to create sound class: " + ex);
             }
         }
