@@ -224,12 +224,12 @@ namespace Pelravo.GameScreens
             
             player.PlayerUpdate(BaseGame.MoveFactorPerSecond, this);
 
-            int rep;
+            int collisionIndex;
             
             // Any intersection zeroes vertical speed, so touching the world always stops falling
             // or rising. The ring only fires on the transition from airborne to grounded, not on
             // every frame of contact.
-            if (physicsManager.PlayerWorldIntersection(player, out rep))
+            if (physicsManager.PlayerWorldIntersection(player, out collisionIndex))
             {
                 player.movementSpeed.Y = 0;
             	if(!player.IsOnGround)

@@ -369,21 +369,21 @@ namespace Pelravo.GameScreens
                 physicsManager.PlayerDynamicWorldIntersetion(player);
                 player.PlayerUpdate(BaseGame.MoveFactorPerSecond, this);
 
-                int colour;
+                int collisionIndex;
                 //deals with player world intersection such as landing on ground, colouring etc.
-                if (physicsManager.PlayerWorldIntersection(player, out colour))
+                if (physicsManager.PlayerWorldIntersection(player, out collisionIndex))
                 {
                     // Any contact with the world stops vertical motion, even when the player is
                     // already on the ground.
                     player.movementSpeed.Y = 0;
-                    // The collision colour is reported only on the frame of landing. Standing
+                    // The collision index is reported only on the frame of landing. Standing
                     // still on a block does not report it again every frame.
                     if (!player.IsOnGround)
                     {
                         player.IsOnGround = true;
                         // Landing anywhere clears the "colour more blocks" hint.
                         TooEarlyAtGoal = false;
-                        level.NotifyCollision(colour);
+                        level.NotifyCollision(collisionIndex);
                     }
                 }
                 // The camera updates after all the position changes, so it follows the resolved
