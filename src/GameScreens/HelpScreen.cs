@@ -209,14 +209,14 @@ namespace Pelravo.GameScreens
                     time += Game.BaseGame.ElapsedTimeThisFrameInMs;
                     // This local is declared inside the FadeIn case but is in scope for the whole
                     // switch, which is why FadeOut assigns it without declaring it.
-                    float lerpValue = ((float)time) / TransitionTime;
+                    float lerpValue = time / TransitionTime;
 
                     textColour = new Color(textColour.R, textColour.G, textColour.B, (byte)(255 * lerpValue));
 
                     // When the fade is done the alpha is set to exactly 255 and input opens again.
                     if (lerpValue > 1)
                     {
-                        textColour = new Color(textColour.R, textColour.G, textColour.B, (byte)255);
+                        textColour = new Color(textColour.R, textColour.G, textColour.B, 255);
                         Transition = GameTransition.None;
                     }
                     break;
@@ -224,14 +224,14 @@ namespace Pelravo.GameScreens
                 // later frames until the owner closes the screen.
                 case GameTransition.FadeOut:
                     time += Game.BaseGame.ElapsedTimeThisFrameInMs;
-                    lerpValue = ((float)time) / TransitionTime;
+                    lerpValue = time / TransitionTime;
 
                     // The fade-out alpha falls from 255 toward 0 as lerpValue goes from 0 to 1.
                     textColour = new Color(textColour.R, textColour.G, textColour.B, (byte)(255 * (1 - lerpValue)));
 
                     if (lerpValue > 1)
                     {
-                        textColour = new Color(textColour.R, textColour.G, textColour.B, (byte)0);
+                        textColour = new Color(textColour.R, textColour.G, textColour.B, 0);
                         quit = true;
                     }
 
@@ -241,7 +241,7 @@ namespace Pelravo.GameScreens
                 case GameTransition.ScrollRight:
                     // The elapsed frame time scales the step, so the scroll speed does not depend
                     // on frame rate.
-                    CurrentScreenPosX += (float)ScreenScrollPerMs * Game.BaseGame.ElapsedTimeThisFrameInMs;
+                    CurrentScreenPosX += ScreenScrollPerMs * Game.BaseGame.ElapsedTimeThisFrameInMs;
 
                     // Scrolling stops on or after the target and snaps back to it exactly. A long
                     // frame can never leave the view past the page.
@@ -253,7 +253,7 @@ namespace Pelravo.GameScreens
 
                     break;
                 case GameTransition.ScrollLeft:
-                    CurrentScreenPosX -= (float)ScreenScrollPerMs * Game.BaseGame.ElapsedTimeThisFrameInMs;
+                    CurrentScreenPosX -= ScreenScrollPerMs * Game.BaseGame.ElapsedTimeThisFrameInMs;
 
                     // The strict < test means reaching the target exactly does not stop the
                     // scroll. It stops on the next frame, when the position passes below the

@@ -456,9 +456,9 @@ namespace Pelravo.GameScreens
                         {
                             YourGame.MenuCameraPosition = MainMenuPosition;
                             YourGame.MenuCameraLookAt = MainMenuLookAt;
-                            textColour = new Color(textColour.R, textColour.G, textColour.B, (byte)255);
-                            selectedTextColour = new Color(selectedTextColour.R, selectedTextColour.G, selectedTextColour.B, (byte)255);
-                            buttonColour = new Color(buttonColour.R, buttonColour.G, buttonColour.B, (byte)255);
+                            textColour = new Color(textColour.R, textColour.G, textColour.B, 255);
+                            selectedTextColour = new Color(selectedTextColour.R, selectedTextColour.G, selectedTextColour.B, 255);
+                            buttonColour = new Color(buttonColour.R, buttonColour.G, buttonColour.B, 255);
 
                             Transition = GameTransition.None;
                             
@@ -485,9 +485,9 @@ namespace Pelravo.GameScreens
                         {
                             YourGame.MenuCameraPosition = LevelSelectScreenPosition;
                             YourGame.MenuCameraLookAt = LevelSelectScreenPosition;
-                            textColour = new Color(textColour.R, textColour.G, textColour.B, (byte)0);
-                            selectedTextColour = new Color(selectedTextColour.R, selectedTextColour.G, selectedTextColour.B, (byte)0);
-                            buttonColour = new Color(buttonColour.R, buttonColour.G, buttonColour.B, (byte)0);
+                            textColour = new Color(textColour.R, textColour.G, textColour.B, 0);
+                            selectedTextColour = new Color(selectedTextColour.R, selectedTextColour.G, selectedTextColour.B, 0);
+                            buttonColour = new Color(buttonColour.R, buttonColour.G, buttonColour.B, 0);
 
                             // This block also appears under MoveToMultiplayer, so both screens are
                             // listed here. Only the case matching the current Transition runs.
@@ -527,9 +527,9 @@ namespace Pelravo.GameScreens
                         {
                             YourGame.MenuCameraPosition = LevelSelectScreenPosition;
                             YourGame.MenuCameraLookAt = LevelSelectScreenPosition;
-                            textColour = new Color(textColour.R, textColour.G, textColour.B, (byte)0);
-                            selectedTextColour = new Color(selectedTextColour.R, selectedTextColour.G, selectedTextColour.B, (byte)0);
-                            buttonColour = new Color(buttonColour.R, buttonColour.G, buttonColour.B, (byte)0);
+                            textColour = new Color(textColour.R, textColour.G, textColour.B, 0);
+                            selectedTextColour = new Color(selectedTextColour.R, selectedTextColour.G, selectedTextColour.B, 0);
+                            buttonColour = new Color(buttonColour.R, buttonColour.G, buttonColour.B, 0);
 
                             switch (Transition)
                             {
@@ -565,9 +565,9 @@ namespace Pelravo.GameScreens
                         {
                             YourGame.MenuCameraPosition = OtherScreenPosition;
                             YourGame.MenuCameraLookAt = OtherScreenLookAt;
-                            textColour = new Color(textColour.R, textColour.G, textColour.B, (byte)0);
-                            selectedTextColour = new Color(selectedTextColour.R, selectedTextColour.G, selectedTextColour.B, (byte)0);
-                            buttonColour = new Color(buttonColour.R, buttonColour.G, buttonColour.B, (byte)0);
+                            textColour = new Color(textColour.R, textColour.G, textColour.B, 0);
+                            selectedTextColour = new Color(selectedTextColour.R, selectedTextColour.G, selectedTextColour.B, 0);
+                            buttonColour = new Color(buttonColour.R, buttonColour.G, buttonColour.B, 0);
 
                             // Only one screen is pushed, the one matching the transition that just
                             // finished.

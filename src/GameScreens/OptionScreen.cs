@@ -90,9 +90,9 @@ namespace Pelravo.GameScreens
 
             // Every colour starts with zero alpha so that the fade-in, which starts from the
             // Transition assignment above, can raise it.
-            textColour = new Color(0, 0, 0, (byte)0);
-            selectedTextColour = new Color(255, 0, 0, (byte)0);
-            unselectedTextColour = new Color(255, 255, 255, (byte)0);
+            textColour = new Color(0, 0, 0, 0);
+            selectedTextColour = new Color(255, 0, 0, 0);
+            unselectedTextColour = new Color(255, 255, 255, 0);
             volumeColour = textColour;
             sensitivityColour = textColour;
             sensitivityTwoColour = textColour;
