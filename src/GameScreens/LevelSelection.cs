@@ -36,7 +36,7 @@ namespace Pelravo.GameScreens
 
         #region Member Variables
 
-        protected LevelSelection.Levels[][] levels;
+        protected Levels[][] levels;
         protected int ScreenWidth, ScreenHeight;
         protected float CurrentScreenPosX, CurrentScreenPosY, CurrentScale, FadeInVerticalOffset;
         protected float DesiredScreenPosX, DesiredScreenPosY, OldScreenPosX, OldScreenPosY;
@@ -86,8 +86,8 @@ namespace Pelravo.GameScreens
 
         public LevelSelection()
         {
-            ScreenWidth = Pelravo.Game.BaseGame.Width;
-            ScreenHeight = Pelravo.Game.BaseGame.Height;
+            ScreenWidth = BaseGame.Width;
+            ScreenHeight = BaseGame.Height;
 
             ZoomPercent = 1f;
             // This takes the smaller of the two fits, so the overview of the 5x5 grid fits within
@@ -113,27 +113,27 @@ namespace Pelravo.GameScreens
             // offset.
             FadeInVerticalOffset = ScreenHeight;
       
-            levels = new LevelSelection.Levels[MaxWorlds][];
+            levels = new Levels[MaxWorlds][];
     
             // The tutorial is the only slot in world 0 and sits in column 2. World 1 uses columns
             // 1..3. Worlds 2..4 use columns 0..4. Global indices run 0, 1-3, 4-8, 9-13 and 14-18,
             // which gives the 19 of TotalLevels.
-            levels[0] = new LevelSelection.Levels[1];
-            levels[0][0] = new LevelSelection.Levels(0, 0, 2, new Rectangle(0, SourceBackdrop.Height, SourceBackdrop.Width, SourceBackdrop.Height), 0);
-            levels[1] = new LevelSelection.Levels[3];
+            levels[0] = new Levels[1];
+            levels[0][0] = new Levels(0, 0, 2, new Rectangle(0, SourceBackdrop.Height, SourceBackdrop.Width, SourceBackdrop.Height), 0);
+            levels[1] = new Levels[3];
 
             for (int i = 0; i < 3; i++)
-                levels[1][i] = new LevelSelection.Levels(i + 1, 1, i + 1, new Rectangle(0, (i+2)*SourceBackdrop.Height, SourceBackdrop.Width, SourceBackdrop.Height), 0);
+                levels[1][i] = new Levels(i + 1, 1, i + 1, new Rectangle(0, (i+2)*SourceBackdrop.Height, SourceBackdrop.Width, SourceBackdrop.Height), 0);
                 
-            levels[2] = new LevelSelection.Levels[5];
-            levels[3] = new LevelSelection.Levels[5];
-            levels[4] = new LevelSelection.Levels[5];
+            levels[2] = new Levels[5];
+            levels[3] = new Levels[5];
+            levels[4] = new Levels[5];
 
             for (int i = 0; i < 5; i++)
             {
-                levels[2][i] = new LevelSelection.Levels(i + 4, 2, i, new Rectangle(0, i*SourceBackdrop.Height, SourceBackdrop.Width, SourceBackdrop.Height), 1);
-                levels[3][i] = new LevelSelection.Levels(i + 9, 3, i, new Rectangle(1*SourceBackdrop.Width, i*SourceBackdrop.Height, SourceBackdrop.Width, SourceBackdrop.Height), 1);
-                levels[4][i] = new LevelSelection.Levels(i + 14, 4, i, new Rectangle(0, i*SourceBackdrop.Height, SourceBackdrop.Width, SourceBackdrop.Height), 2);
+                levels[2][i] = new Levels(i + 4, 2, i, new Rectangle(0, i*SourceBackdrop.Height, SourceBackdrop.Width, SourceBackdrop.Height), 1);
+                levels[3][i] = new Levels(i + 9, 3, i, new Rectangle(1*SourceBackdrop.Width, i*SourceBackdrop.Height, SourceBackdrop.Width, SourceBackdrop.Height), 1);
+                levels[4][i] = new Levels(i + 14, 4, i, new Rectangle(0, i*SourceBackdrop.Height, SourceBackdrop.Width, SourceBackdrop.Height), 2);
             }
             
             CurrentWorldIndex = 0;
@@ -505,8 +505,8 @@ namespace Pelravo.GameScreens
                                                                     Color.Black,
                                                                     0.6f);
                           
-                            Rectangle destRanking = new Rectangle((int)(CurrentScale * ((level.Level * ScreenWidth) + (0.265625f * Pelravo.Game.BaseGame.Width)) - CurrentScreenPosX + (ZoomPercent * CurrentScreenPosX)),
-                                                             (int)(CurrentScale * ((level.World * ScreenHeight) + (0.6736111f * Pelravo.Game.BaseGame.Height)) - CurrentScreenPosY + (ZoomPercent * (CurrentScreenPosY + (ScreenHeight / 4)))) - (int)FadeInVerticalOffset,
+                            Rectangle destRanking = new Rectangle((int)(CurrentScale * ((level.Level * ScreenWidth) + (0.265625f * BaseGame.Width)) - CurrentScreenPosX + (ZoomPercent * CurrentScreenPosX)),
+                                                             (int)(CurrentScale * ((level.World * ScreenHeight) + (0.6736111f * BaseGame.Height)) - CurrentScreenPosY + (ZoomPercent * (CurrentScreenPosY + (ScreenHeight / 4)))) - (int)FadeInVerticalOffset,
                                                              (int)(CurrentScale * DestRanking.Width * 0.3f),
                                                              (int)(CurrentScale * DestRanking.Height * 0.3f));
 

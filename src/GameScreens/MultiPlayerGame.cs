@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input;
 using Pelravo.Sounds;
-using Pelravo;
 using Pelravo.Levels;
 using Pelravo.Game;
 using Helper = Pelravo.Helpers;

@@ -327,13 +327,13 @@ namespace Pelravo.GameScreens
                         switch (((CurrentWorld * MaxLevels) + CurrentLevel + 1))
                         {
                             case 2:
-                                game.AddGameScreen(new MultiPlayerGame(new Pelravo.Levels.MPLevel1()));
+                                game.AddGameScreen(new MultiPlayerGame(new MPLevel1()));
                                 break;
                             case 3:
-                                game.AddGameScreen(new MultiPlayerGame(new Pelravo.Levels.MPLevel2()));
+                                game.AddGameScreen(new MultiPlayerGame(new MPLevel2()));
                                 break;
                             case 4:
-                                game.AddGameScreen(new MultiPlayerGame(new Pelravo.Levels.MPLevel3()));
+                                game.AddGameScreen(new MultiPlayerGame(new MPLevel3()));
                                 break;
                         };
                     }

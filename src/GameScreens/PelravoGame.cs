@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using Pelravo.Helpers;
 
-using Pelravo.GameScreens;
 using Pelravo.Graphics;
 using Pelravo.Levels;
 using Pelravo.Game.Backgrounds;
@@ -157,7 +156,7 @@ namespace Pelravo.GameScreens
         /// Effects load before the level initialises, and the level gets its Game reference before
         /// Initialise so it can reach this screen, for example to register collision boxes.
         /// </summary>
-        public PelravoGame(Levels.ILevel levelToLoad)
+        public PelravoGame(ILevel levelToLoad)
         {
             isGame = false;
             postProcess = BaseGame.Content.Load<Effect>(Path.Combine(Directories.ContentDirectory, "PostprocessEffect"));
