@@ -491,11 +491,11 @@ namespace Pelravo.GameScreens
                 time += BaseGame.ElapsedTimeThisFrameInMs;
                 // The scroll-in takes four times TransitionTime, which is 1000 ms. The offset
                 // shrinks linearly from ScreenHeight to 0.
-                float x = time / (4.0f * TransitionTime);
+                float percent = time / (4.0f * TransitionTime);
                 // Once the scroll finishes, time is reset and the screen moves on to the join
                 // prompt.
-                if (x > 1.0f) { time = 0.0f; x = 1.0f; Transition = GameTransition.FadeIn; }
-                FadeInVerticalOffset = (1.0f - x) * ScreenHeight;
+                if (percent > 1.0f) { time = 0.0f; percent = 1.0f; Transition = GameTransition.FadeIn; }
+                FadeInVerticalOffset = (1.0f - percent) * ScreenHeight;
             }
             else if (Transition == GameTransition.FadeIn)
             {

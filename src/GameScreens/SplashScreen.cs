@@ -73,9 +73,9 @@ namespace Pelravo.GameScreens
                     {
                         textureColour = new Color(255, 255, 255, 255);
                         // Hold ends when time exceeds 4 × TransitionTime, i.e. 4000 ms.
-                        float alpha1 = (time - (3.0f * TransitionTime)) / TransitionTime;
+                        float holdProgress = (time - (3.0f * TransitionTime)) / TransitionTime;
 
-                        if (alpha1 > 1.0f)
+                        if (holdProgress > 1.0f)
                         {
                             // The property setter resets time to 0 here, so FadeOut starts
                             // counting from zero.
