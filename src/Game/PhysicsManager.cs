@@ -37,9 +37,9 @@
                 lastCollisionIndex = -10;
             }
 
-            public void RegisterPhysicalObject(CollisionBox obj)
+            public void RegisterPhysicalObject(CollisionBox box)
             {
-                collisionObjects.Add(obj);
+                collisionObjects.Add(box);
             }
 
 
@@ -74,10 +74,9 @@
                     CollisionBox coll = collisionObjects[i];
                     if (coll.PointInside(player.position))
                     {
-                        float scale;
-                        float scale2;
-                        int axis;
-                        axis = coll.RayIntersect(player.oldPosition, ray, out scale, out scale2);
+                        float enter;
+                        float exit;
+                        int axis = coll.RayIntersect(player.oldPosition, ray, out enter, out exit);
                         // A result of -1 means no face was found, and the loop goes on to the next
                         // box.
                         if (axis != -1)
@@ -98,7 +97,7 @@
                                     player.position.Y = coll.max.Y + Separation;
                                     collisionIndex = i;
                                     lastCollisionIndex = i;
-                                    ((Pelravo.Game.ChaseCamera)(player.Camera)).Velocity = Vector3.Zero;
+                                    ((ChaseCamera)player.Camera).Velocity = Vector3.Zero;
                                     return true;
                                 case 2:
                                     player.position.Z = coll.max.Z + Separation;
