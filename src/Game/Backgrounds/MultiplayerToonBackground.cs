@@ -35,17 +35,17 @@ namespace Pelravo.Game.Backgrounds
                 {
                     ObjectInstance oi = new ObjectInstance();
                     instances.Add(oi);
-                    // This calls this class's own SetBGHeight. The base constructor used the base
+                    // This calls this class's own GetBGHeight. The base constructor used the base
                     // version.
-                    scales[i * GridDimension + j] = SetBGHeight(i, j);
+                    scales[i * GridDimension + j] = GetBGHeight(i, j);
                     oi.Scale = new Vector3(1.5f, random.Next(0, 8) + scales[i * GridDimension + j], 1.5f);
                     // Spacing 33.3 from -500 gives a span of about -500..466.
                     oi.Position = new Vector3(i * 33.3f - 500, -120, j * 33.3f - 500);
-                    SetBGHeight(i, j);
-                    int en = RandomHelper.GetRandomInt(3);
-                    if (en == 0)
+                    GetBGHeight(i, j);
+                    int tintIndex = RandomHelper.GetRandomInt(3);
+                    if (tintIndex == 0)
                         oi.Tint = ColorHelper.ConvertColorToVector4(ColorHelper.BabyBlue);
-                    else if (en == 1)
+                    else if (tintIndex == 1)
                         oi.Tint = ColorHelper.ConvertColorToVector4(ColorHelper.BabyBlue2);
                     else
                         oi.Tint = ColorHelper.ConvertColorToVector4(ColorHelper.BabyBlue3);
@@ -57,7 +57,7 @@ namespace Pelravo.Game.Backgrounds
         /// One-cell border bands step 25, 20, 15, 10 inward. A single hill around cell (14, 14)
         /// falls 40, 30, 20, 10 outward. Anything else gets 4.
         /// </summary>
-        private int SetBGHeight(int i, int j)
+        private int GetBGHeight(int i, int j)
         {
             if (i < 1 || i > GridDimension - 2 || j < 1 || j > GridDimension - 2)
                 return 25;

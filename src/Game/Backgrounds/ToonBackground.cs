@@ -37,16 +37,16 @@ namespace Pelravo.Game.Backgrounds
                     instances.Add(oi);
                     // The index i * GridDimension + j matches the order in which instances are
                     // added, so scales[k] belongs to instances[k].
-                    scales[i * GridDimension + j] = SetBGHeight(i, j);
+                    scales[i * GridDimension + j] = GetBGHeight(i, j);
                     // Height is the base height plus a random 0..7.
                     oi.Scale = new Vector3(2.2f, random.Next(0, 8) + scales[i * GridDimension + j], 2.2f);
                     // Spacing 33.3 from -1000 gives a span of about -1000..965 in x and z.
                     oi.Position = new Vector3(i * 33.3f - 1000, -120, j * 33.3f - 1000);
-                    SetBGHeight(i, j);
-                    int en = RandomHelper.GetRandomInt(3);
-                    if (en == 0)
+                    GetBGHeight(i, j);
+                    int tintIndex = RandomHelper.GetRandomInt(3);
+                    if (tintIndex == 0)
                         oi.Tint = ColorHelper.ConvertColorToVector4(ColorHelper.BabyBlue);
-                    else if (en == 1)
+                    else if (tintIndex == 1)
                         oi.Tint = ColorHelper.ConvertColorToVector4(ColorHelper.BabyBlue2);
                     else
                         oi.Tint = ColorHelper.ConvertColorToVector4(ColorHelper.BabyBlue3);
@@ -59,7 +59,7 @@ namespace Pelravo.Game.Backgrounds
         /// The interior then has two square hills, at i 20..21, j 40..41 and mirrored at j 20..21,
         /// i 40..41, falling 40, 30, 20, 10 outward. Anything else gets 4.
         /// </summary>
-        private int SetBGHeight(int i, int j)
+        private int GetBGHeight(int i, int j)
         {
             if (i < 2 || i > GridDimension - 3 || j < 2 || j > GridDimension - 3)
                 return 25;
