@@ -50,7 +50,7 @@ namespace Pelravo.Game.Backgrounds
             for (int i = 0; i < 350; i++)
             {
                 var instance = new ObjectInstance();
-                var angle = RandomHelper.GetRandomFloat(0.0f, 2 * MathHelper.Pi);
+                var angle = RandomHelper.GetRandomFloat(0.0f, MathHelper.TwoPi);
                 PositionAfterRotation(angle, InnerRingRadius, out x, out y);
                 instance.Position = new Vector3(x, y, RandomHelper.GetRandomFloat(-2000, 3000));
                 instance.Rotation = new Vector3(0, 0, angle);
