@@ -8,7 +8,7 @@ namespace Pelravo.Game
     /// <summary>
     /// Keyboard controlled free camera.
     /// </summary>
-    public class SimpleCamera : Microsoft.Xna.Framework.GameComponent
+    public class SimpleCamera : GameComponent
     {
         protected const float MaxRotationsPerSecond = 0.001f;
         /// <summary>
