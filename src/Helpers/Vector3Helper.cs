@@ -33,7 +33,7 @@ namespace Pelravo.Helpers
             // This is the distance to the infinite line, not a segment. For example, the point
             // (0,1,0) and a line through (0,0,0) and (1,0,0) give a cross product of length 1, so
             // the distance is 1. Equal line points give 0/0, which is NaN.
-            return (float)(cross.Length() / linev.Length());
+            return cross.Length() / linev.Length();
         }
 
 
@@ -46,11 +46,11 @@ namespace Pelravo.Helpers
         /// <returns>The distance of the point from the plane</returns>
         public static float SignedDistanceToPlane(Vector3 point, Vector3 planePosition, Vector3 planeNormal)
         {
-            Vector3 temp = planePosition - point;
+            Vector3 toPlane = planePosition - point;
             // The sign is positive when the point is on the opposite side of the normal. For
             // example, a plane through the origin with normal (0,1,0) and the point (0,2,0) give
             // -2. This is a true distance only for a unit normal.
-            float distance = Vector3.Dot(planeNormal, temp);
+            float distance = Vector3.Dot(planeNormal, toPlane);
             return distance;
         }
     }

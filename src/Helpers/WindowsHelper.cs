@@ -12,8 +12,7 @@ namespace Pelravo.Helpers
 
         public static string GetDefaultPlayerName()
         {
-            string playerName = "Player";
-            return playerName;
+            return "Player";
         }
 
       
