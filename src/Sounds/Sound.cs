@@ -13,7 +13,7 @@ namespace Pelravo.Sounds
     public class Sound
     {        
         static AudioEngine audioEngine;
-        static WaveBank waveBank1;        
+        static WaveBank waveBank;        
         public static bool PlayingTitleTrack = false;
         static SoundBank soundBank;
         static AudioCategory musicCategory;
@@ -27,9 +27,9 @@ namespace Pelravo.Sounds
                 string directory = Directories.SoundsDirectory;
 
                 audioEngine = new AudioEngine(Path.Combine(directory, "PelravoAudio.xgs"));
-                waveBank1 = new WaveBank(audioEngine, Path.Combine(directory, "PelravoWaveBank.xwb"));
+                waveBank = new WaveBank(audioEngine, Path.Combine(directory, "PelravoWaveBank.xwb"));
 
-                if (waveBank1 != null)
+                if (waveBank != null)
                 {
                     // The sound bank is only built after the wave bank, since its cues reference
                     // those waves.
