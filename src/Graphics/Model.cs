@@ -17,7 +17,7 @@
 
     namespace Pelravo.Graphics
     {
-        public class Model : IGraphicContent, System.IDisposable
+        public class Model : IGraphicContent
         {
             private Microsoft.Xna.Framework.Graphics.Model xnaModel = null;
             /// <summary>
@@ -47,7 +47,7 @@
             /// Returns only the first effect of the first mesh, even though other meshes may hold
             /// different effects.
             /// </summary>
-            public Microsoft.Xna.Framework.Graphics.Effect Effect{ get { return xnaModel.Meshes[0].Effects[0]; } }
+            public Effect Effect{ get { return xnaModel.Meshes[0].Effects[0]; } }
  
 
             public Vector4 Tint
@@ -89,36 +89,36 @@
                 
             }
 
-            public void ChangeEffectUsedByModel(Microsoft.Xna.Framework.Graphics.Effect replacementEffect)
+            public void ChangeEffectUsedByModel(Effect replacementEffect)
 			{
 				// Maps each original BasicEffect to its clone, so an effect shared by several mesh
 				// parts gets only one clone.
-				Dictionary<Microsoft.Xna.Framework.Graphics.Effect, Microsoft.Xna.Framework.Graphics.Effect> dictionary = new Dictionary<Microsoft.Xna.Framework.Graphics.Effect, Microsoft.Xna.Framework.Graphics.Effect>();
-				foreach (Microsoft.Xna.Framework.Graphics.ModelMesh modelMesh in this.xnaModel.Meshes)
+				Dictionary<Effect, Effect> clonedEffects = new Dictionary<Effect, Effect>();
+				foreach (ModelMesh modelMesh in this.xnaModel.Meshes)
 				{
-					foreach (Microsoft.Xna.Framework.Graphics.Effect effect in modelMesh.Effects)
+					foreach (Effect effect in modelMesh.Effects)
 					{
 						// The exact type check skips effects that were already replaced and any
 						// subclass of BasicEffect.
-						if (effect.GetType() == typeof(Microsoft.Xna.Framework.Graphics.BasicEffect) && !dictionary.ContainsKey(effect))
+						if (effect.GetType() == typeof(BasicEffect) && !clonedEffects.ContainsKey(effect))
 						{
-							Microsoft.Xna.Framework.Graphics.BasicEffect basicEffect = (Microsoft.Xna.Framework.Graphics.BasicEffect)effect;
+							BasicEffect basicEffect = (BasicEffect)effect;
 							// The replacement is cloned per effect so each copy keeps its own
 							// texture. The replacement must declare Texture and TextureEnabled
 							// parameters.
-							Microsoft.Xna.Framework.Graphics.Effect effect2 = replacementEffect.Clone(replacementEffect.GraphicsDevice);
-							effect2.Parameters["Texture"].SetValue(basicEffect.Texture);
-							effect2.Parameters["TextureEnabled"].SetValue(basicEffect.TextureEnabled);
-							dictionary.Add(basicEffect, effect2);
+							Effect clonedEffect = replacementEffect.Clone(replacementEffect.GraphicsDevice);
+							clonedEffect.Parameters["Texture"].SetValue(basicEffect.Texture);
+							clonedEffect.Parameters["TextureEnabled"].SetValue(basicEffect.TextureEnabled);
+							clonedEffects.Add(basicEffect, clonedEffect);
 						}
 					}
-					foreach (Microsoft.Xna.Framework.Graphics.ModelMeshPart modelMeshPart in modelMesh.MeshParts)
+					foreach (ModelMeshPart modelMeshPart in modelMesh.MeshParts)
 					{
 						// Each BasicEffect part is looked up in the map built from its mesh's
 						// effects, so every such part finds its clone.
-						if (modelMeshPart.Effect.GetType() == typeof(Microsoft.Xna.Framework.Graphics.BasicEffect))
+						if (modelMeshPart.Effect.GetType() == typeof(BasicEffect))
 						{
-							modelMeshPart.Effect = dictionary[modelMeshPart.Effect];
+							modelMeshPart.Effect = clonedEffects[modelMeshPart.Effect];
 						}
 					}
 				}
