@@ -40,7 +40,7 @@ namespace Pelravo.Graphics
                 set {
                     foreach (InstancedModelPart part in modelParts) {
                         // Every part is marked as a shadow receiver with the same caster position.
-                        part.shadowReciever = true;
+                        part.shadowReceiver = true;
                         part.shadowCasterPosition = value;
                     }
                 }

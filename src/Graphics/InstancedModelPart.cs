@@ -47,7 +47,7 @@ namespace Pelravo.Graphics
         /// Set by the model when its rendering technique changes; Draw then selects the technique.
         /// </summary>
         internal bool techniqueChanged;
-        internal bool shadowReciever;
+        internal bool shadowReceiver;
         internal Vector3 shadowCasterPosition;
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace Pelravo.Graphics
 
             effect = orig.effect.Clone(graphicsDevice);
             techniqueChanged = true;
-            shadowReciever = orig.shadowReciever;
+            shadowReceiver = orig.shadowReceiver;
             shadowCasterPosition = orig.shadowCasterPosition;
             VertexOffset = orig.VertexOffset;
             RandomTexture = orig.RandomTexture;
@@ -156,7 +156,7 @@ namespace Pelravo.Graphics
                 effect.Parameters["Offset"].SetValue(VertexOffset);
                 effect.Parameters["RandomTex"].SetValue(RandomTexture);
             }
-            effect.Parameters["ShadowReceiver"].SetValue(shadowReciever);
+            effect.Parameters["ShadowReceiver"].SetValue(shadowReceiver);
             effect.Parameters["ShadowCasterPosition"].SetValue(shadowCasterPosition);
 
             graphicsDevice.VertexDeclaration = vertexDeclaration;
