@@ -140,11 +140,11 @@ namespace Pelravo.Graphics
         /// Draws one copy of the part per entry of instanceTransforms, with the tint at the same
         /// index, MaxInstances copies per draw call, using the index buffer Initialize built.
         /// </summary>
-        internal void Draw(InstancingTechnique inst, RenderingTechnique rt, Matrix[] instanceTransforms, Vector4[] tintInstances, Matrix view, Matrix projection)
+        internal void Draw(InstancingTechnique instancingTechnique, RenderingTechnique renderingTechnique, Matrix[] instanceTransforms, Vector4[] tintInstances, Matrix view, Matrix projection)
         {
             if (techniqueChanged)
             {
-                effect.CurrentTechnique = effect.Techniques[rt.ToString()];
+                effect.CurrentTechnique = effect.Techniques[renderingTechnique.ToString()];
                 techniqueChanged = false;
             }
 
