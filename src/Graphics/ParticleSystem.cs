@@ -23,7 +23,7 @@ namespace Pelravo.Graphics
 
         protected Vector4 baseTint;
 
-        protected Pelravo.Graphics.InstancedModel instancedModel;
+        protected InstancedModel instancedModel;
 
         protected List<ObjectInstance> instances;
         protected Vector3[] velocities;
@@ -67,7 +67,7 @@ namespace Pelravo.Graphics
         public ParticleSystem(int particles, Vector4 tint)
         {
             //Initialise the things that need initialising that are common across all particle system types.
-            instancedModel = BaseGame.Content.Load<Pelravo.Graphics.InstancedModel>(Path.Combine(Directories.ContentDirectory, "spark"));
+            instancedModel = BaseGame.Content.Load<InstancedModel>(Path.Combine(Directories.ContentDirectory, "spark"));
 
             numParticles = particles;
             baseTint = tint;
