@@ -51,7 +51,7 @@ namespace Pelravo.Graphics
             BaseGame.Device.SetRenderTarget(0, rTargetTwo);
             // The saved flag is put back below; if a step between here and there throws, the ring
             // stays inactive.
-            bool interim = Game.Level.particleRing.IsActive;
+            bool ringWasActive = Game.Level.particleRing.IsActive;
             // The particle ring is switched off for the colour pass and restored afterwards, so it
             // only appears later as an outlined art object and not as a lit shape in the base
             // scene.
@@ -63,7 +63,7 @@ namespace Pelravo.Graphics
             Game.Background.Render();
             Game.Level.RenderingTechnique = RenderingTechnique.Lambert;
             Game.Level.RenderSelected(BlocksToRender.NotJumpedOn);
-            Game.Level.particleRing.IsActive = interim;
+            Game.Level.particleRing.IsActive = ringWasActive;
             #endregion
             
             BaseGame.Device.SetRenderTarget(0, rTargetOne);
@@ -80,7 +80,7 @@ namespace Pelravo.Graphics
             #region Perform Edge Detection On Blocks
             String effectType = "EdgeDetect";
             Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques[effectType];
-            interim = Game.Level.particleRing.IsActive;
+            ringWasActive = Game.Level.particleRing.IsActive;
             Game.Level.particleRing.IsActive = false;
             Game.Level.RenderingTechnique = RenderingTechnique.NormalDepth;
             // Blocks are drawn with their normal-depth technique, while start and end pieces stay
@@ -89,7 +89,7 @@ namespace Pelravo.Graphics
             // Only player one's blocks go into the normal-depth buffer here, so only they get the
             // block edge colour.
             Game.Level.RenderSelected(BlocksToRender.PlayerOnes);
-            Game.Level.particleRing.IsActive = interim;
+            Game.Level.particleRing.IsActive = ringWasActive;
             BaseGame.Device.SetRenderTarget(0, rTargetTwo);
             BaseGame.Device.Clear(Color.Black);
             Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
