@@ -40,7 +40,7 @@ namespace Pelravo.Shaders
         private TextureCube ThunderMenuCube;
         private TextureCube BuyCube;
 
-        private float xRotationOffset = 0f;
+        private float yRotationOffset = 0f;
 
         private Matrix rotationOffset;
 
@@ -64,46 +64,45 @@ namespace Pelravo.Shaders
                     case SkyCube.Toon:
                         // Every sky except Blocky uses no extra turn; an enum value not listed
                         // here leaves the texture unchanged but still rebuilds the offset from the
-                        // last xRotationOffset.
-                        xRotationOffset = 0f;
+                        // last yRotationOffset.
+                        yRotationOffset = 0f;
                         diffuseTexture.SetValue(ToonCube);
                         skyCubeMapTexture = ToonCube;
                         break;
                     case SkyCube.Sketch:
-                        xRotationOffset = 0f;
+                        yRotationOffset = 0f;
                         diffuseTexture.SetValue(SketchCube);
                         skyCubeMapTexture = SketchCube;
                         break;
                     case SkyCube.Neon:
-                        xRotationOffset = 0f;
+                        yRotationOffset = 0f;
                         diffuseTexture.SetValue(NeonCube);
                         skyCubeMapTexture = NeonCube;
                         break;
                     case SkyCube.Blocky:
-                        // Blocky turns the sky a quarter of pi, 45 degrees, about the Y axis, even
-                        // though the field name says x.
-                        xRotationOffset = MathHelper.Pi / 4f;
+                        // Blocky turns the sky a quarter of pi, 45 degrees, about the Y axis.
+                        yRotationOffset = MathHelper.Pi / 4f;
                         diffuseTexture.SetValue(BlockyCube);
                         skyCubeMapTexture = BlockyCube;
                         break;
                     case SkyCube.Thunder:
-                        xRotationOffset = 0f;
+                        yRotationOffset = 0f;
                         diffuseTexture.SetValue(ThunderCube);
                         skyCubeMapTexture = ThunderCube;
                         break;
                     case SkyCube.ThunderMenu:
-                        xRotationOffset = 0f;
+                        yRotationOffset = 0f;
                         diffuseTexture.SetValue(ThunderMenuCube);
                         skyCubeMapTexture = ThunderMenuCube;
                         break;
                     case SkyCube.BuyCube:
-                        xRotationOffset = 0f;
+                        yRotationOffset = 0f;
                         diffuseTexture.SetValue(BuyCube);
                         skyCubeMapTexture = BuyCube;
                         break;
                 }
                 // Sets the rotation offset
-                rotationOffset = Matrix.CreateRotationY(xRotationOffset);
+                rotationOffset = Matrix.CreateRotationY(yRotationOffset);
             }
         }
 
