@@ -80,10 +80,8 @@ namespace Pelravo.Graphics
                 Game.SetPlayerViewport(x);
 
                 //Basic Distortion
-                EffectParameterCollection parameters = Game.PostProcess.Parameters;
-                parameters["TileDistortionOffset"].SetValue(DistortionOffset[x]);
-                String technique = "Tiles";
-                Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques[technique];
+                Game.PostProcess.Parameters["TileDistortionOffset"].SetValue(DistortionOffset[x]);
+                Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques["Tiles"];
                 
                 Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
                 Game.PostProcess.Begin();

@@ -102,7 +102,6 @@ namespace Pelravo.Graphics
             EffectParameterCollection Params = Game.PostProcess.Parameters;
 
 
-            String Technique;
             // Both images are sampled at rTargetOne's size, so the targets must match.
             Vector2 ScreenRes = new Vector2(rTargetOne.Width, rTargetOne.Height);
             normalDepthTexture = rTargetOne.GetTexture();
@@ -115,8 +114,7 @@ namespace Pelravo.Graphics
             Params["SketchTexture"].SetValue(this.sketchTexture);
             Params["SketchJitter"].SetValue(this.sketchJitter);
 
-            Technique = "EdgeDetectColorSketch";
-            Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques[Technique];
+            Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques["EdgeDetectColorSketch"];
 
 
             // In Immediate mode the batch sets its states at Begin and draws at once, so the effect

@@ -148,7 +148,6 @@ namespace Pelravo.Graphics
             EffectParameterCollection Params = Game.PostProcess.Parameters;
 
 
-            String Technique;
             Vector2 ScreenRes = new Vector2(rTargetOne.Width, rTargetOne.Height);
             normalDepthTexture = rTargetOne.GetTexture();
 
@@ -160,8 +159,7 @@ namespace Pelravo.Graphics
             Params["SketchTexture"].SetValue(this.sketchTexture);
             Params["SketchJitter"].SetValue(this.sketchJitter);
 
-            Technique = "Painter";
-            Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques[Technique];
+            Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques["Painter"];
 
 
             // In Immediate mode the batch sets its states at Begin and draws at once, so the effect

@@ -81,8 +81,7 @@ namespace Pelravo.Graphics
             parameters["EdgeIntensity"].SetValue(0.3f);
             parameters["ScreenResolution"].SetValue(dims);
             parameters["NormalDepthTexture"].SetValue(normalDepthTexture);
-            String effectType = "EdgeDetect";
-            Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques[effectType];
+            Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques["EdgeDetect"];
             Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
             Game.PostProcess.Begin();
             Game.PostProcess.CurrentTechnique.Passes[0].Begin();

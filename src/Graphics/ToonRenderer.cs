@@ -73,7 +73,6 @@ namespace Pelravo.Graphics
             EffectParameterCollection Params = Game.PostProcess.Parameters;
         
 
-            String Technique;
             // Both targets are assumed to be the same size, since only rTargetOne's size is passed
             // as the resolution for sampling both images.
             Vector2 ScreenRes = new Vector2(rTargetOne.Width, rTargetOne.Height);
@@ -85,8 +84,7 @@ namespace Pelravo.Graphics
             Params["ScreenResolution"].SetValue(ScreenRes);
             Params["NormalDepthTexture"].SetValue(normalDepthTexture);
             
-            Technique = "EdgeDetect";
-            Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques[Technique];
+            Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques["EdgeDetect"];
 
 
             // In Immediate mode the batch sets its states at Begin and draws at once, so the effect
