@@ -116,7 +116,6 @@ namespace Pelravo.Graphics
 
                 EffectParameterCollection parameters = Game.PostProcess.Parameters;
 
-                string techniqueHandle; 
    
                 // Sized from the first target, so the edge pass assumes both targets share a size
                 // with the back buffer.
@@ -139,11 +138,9 @@ namespace Pelravo.Graphics
                     // move from frame to frame.
                     parameters["SketchJitter"].SetValue(sketchJitter);
                         
-                techniqueHandle = "EdgeDetectMonoSketch";
-                
                 // This name has to exist in the post-process effect, or the Techniques lookup
                 // yields null and the pass fails.
-                Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques[techniqueHandle];
+                Game.PostProcess.CurrentTechnique = Game.PostProcess.Techniques["EdgeDetectMonoSketch"];
 
                 // Quad drawing
                 Game.DrawingBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);

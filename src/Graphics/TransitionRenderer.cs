@@ -131,8 +131,6 @@ namespace Pelravo.Graphics
 
             EffectParameterCollection parameters = Game.PostProcess.Parameters;
 
-            string techniqueHandle = "Blend";
-
             parameters["BlendPercent"].SetValue(transitionPercent);
             // The effect parameter name is reused: here it holds the next renderer's image, while
             // the batch below supplies the current one, and BlendPercent runs from 0 to 1 between
@@ -140,7 +138,7 @@ namespace Pelravo.Graphics
             parameters["NormalDepthTexture"].SetValue(nextResolved);
                     
             Game.PostProcess.CurrentTechnique =
-                Game.PostProcess.Techniques[techniqueHandle];
+                Game.PostProcess.Techniques["Blend"];
 
             BaseGame.Device.SetRenderTarget(0, null);
 
