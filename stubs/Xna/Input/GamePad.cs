@@ -74,7 +74,7 @@ namespace Microsoft.Xna.Framework.Input
                 float scaled = Rescale(Math.Min(length, 1f), deadZone);
                 if (scaled == 0f)
                 {
-                    return new Vector2(0f, 0f);
+                    return Vector2.Zero;
                 }
                 return new Vector2(stick.X * scaled / length, stick.Y * scaled / length);
             }

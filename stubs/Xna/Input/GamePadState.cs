@@ -25,15 +25,15 @@ namespace Microsoft.Xna.Framework.Input
             this.triggers = triggers;
             // Stick directions and triggers count as pressed past half way.
             this.pressed = pressed;
-            AddDirections(ref this.pressed, thumbSticks.Left, Input.Buttons.LeftThumbstickLeft, Input.Buttons.LeftThumbstickRight, Input.Buttons.LeftThumbstickDown, Input.Buttons.LeftThumbstickUp);
-            AddDirections(ref this.pressed, thumbSticks.Right, Input.Buttons.RightThumbstickLeft, Input.Buttons.RightThumbstickRight, Input.Buttons.RightThumbstickDown, Input.Buttons.RightThumbstickUp);
+            AddDirections(ref this.pressed, thumbSticks.Left, Buttons.LeftThumbstickLeft, Buttons.LeftThumbstickRight, Buttons.LeftThumbstickDown, Buttons.LeftThumbstickUp);
+            AddDirections(ref this.pressed, thumbSticks.Right, Buttons.RightThumbstickLeft, Buttons.RightThumbstickRight, Buttons.RightThumbstickDown, Buttons.RightThumbstickUp);
             if (triggers.Left > DirectionThreshold)
             {
-                this.pressed |= Input.Buttons.LeftTrigger;
+                this.pressed |= Buttons.LeftTrigger;
             }
             if (triggers.Right > DirectionThreshold)
             {
-                this.pressed |= Input.Buttons.RightTrigger;
+                this.pressed |= Buttons.RightTrigger;
             }
         }
 
