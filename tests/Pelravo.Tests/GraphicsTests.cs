@@ -1,5 +1,5 @@
 /*
- * Tests for issue 8: what the menu, the levels, their backgrounds and particle systems hand down
+ * Tests of what the menu, the levels, their backgrounds and particle systems hand down
  * to the parts of their instanced models, the Thunder background's anger, and the clone rule.
  */
 using System;

@@ -1,5 +1,5 @@
 /*
- * Tests of the player, collision boxes, waypoints and chase camera (issue 6): one run of the game
+ * Tests of the player, collision boxes, waypoints and chase camera: one run of the game
  * per job on scripted input, where a test may place Art above a block instead of steering there,
  * then the rules the jobs rest on.
  */

@@ -1,5 +1,5 @@
 /*
- * Tests for the four screen slips of issue 9: the multiplayer pause menu, the main menu's
+ * Tests for the four screen slips: the multiplayer pause menu, the main menu's
  * cross-fade after a return from the level select, the match countdown's "Go!" and the splash
  * screen's length. Each drives the game through scripted input.
  */
