@@ -1,5 +1,5 @@
 /*
- * Tests of input: one run of the game a job on scripted input (the menus on keyboard and
+ * Tests of input: one run of the game a test on scripted input (the menus on keyboard and
  * pad; player two joining and a match where each pad pauses and steers its own player), then the
  * edge rules: a JustPressed fires once per press, and CurrentPlayer picks the pad.
  */

@@ -1,7 +1,7 @@
 /*
  * Tests of the player, collision boxes, waypoints and chase camera: one run of the game
- * per job on scripted input, where a test may place Art above a block instead of steering there,
- * then the rules the jobs rest on.
+ * per test on scripted input, where a test may place Art above a block instead of steering there,
+ * then the rules the runs rest on.
  */
 using System;
 using System.Collections.Generic;
@@ -62,7 +62,7 @@ namespace Pelravo.Tests
             player.IsOnGround = false;
         }
 
-        // ------------------------------------------------------------------ jobs
+        // ------------------------------------------------------------------ runs
 
         [Fact]
         public void MenuBallBouncesOnItsPlatformByItself()

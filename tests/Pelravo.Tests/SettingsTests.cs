@@ -1,5 +1,5 @@
 /*
- * Tests of settings, saving, level data and trophies: one run of the game a job on
+ * Tests of settings, saving, level data and trophies: one run of the game a test on
  * scripted input (options, level select, winning a level, trophies, the pause menu), then the
  * rules they rest on: rank thresholds, world unlocking in and out of trial, the trophy rules, and
  * saving (round trip, DisableSaving, the hard-drive fallback).

@@ -1,6 +1,6 @@
 /*
- * Tests of the start: one run of the game a job on scripted input, from launch through
- * Press Start to the main menu, Buy Full Game, Help & Credits and Exit Game; then the rules the jobs
+ * Tests of the start: one run of the game a test on scripted input, from launch through
+ * Press Start to the main menu, Buy Full Game, Help & Credits and Exit Game; then the rules they
  * rest on: the trial-only Buy entry, the purchase notice, the last help page, and which sign-in and
  * sign-out events move the menu.
  */
