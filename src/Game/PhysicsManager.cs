@@ -43,7 +43,7 @@
             }
 
 
-            public void PlayerDynamicWorldIntersetion(Player player)
+            public void PlayerDynamicWorldIntersection(Player player)
             {
                 // Acts only while the player is grounded on a recorded landing box that is dynamic.
                 // The player is put back on the box's top face either when the box has moved up

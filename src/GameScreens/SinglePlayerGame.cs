@@ -366,7 +366,7 @@ namespace Pelravo.GameScreens
                 level.Update();
                 // The dynamic intersection is resolved before the player moves, and the static
                 // world intersection after, so that landing tests use this frame's new position.
-                physicsManager.PlayerDynamicWorldIntersetion(player);
+                physicsManager.PlayerDynamicWorldIntersection(player);
                 player.PlayerUpdate(BaseGame.MoveFactorPerSecond, this);
 
                 int collisionIndex;
