@@ -49,7 +49,7 @@ namespace Pelravo.Levels
             this.levelNumber = 2;
             scaleFactor = 1.5f;
             this.numBlocks = 30;
-            instancedModel = (InstancedModel)BaseGame.Content.Load<InstancedModel>(Path.Combine(Directories.ContentDirectory, @"rounded_cube"));
+            instancedModel = BaseGame.Content.Load<InstancedModel>(Path.Combine(Directories.ContentDirectory, @"rounded_cube"));
             PreTint = new Vector4(0.5f, 0.5f, 0.5f, 1f);
             PostTint = ColorHelper.ConvertColorToVector4(ColorHelper.Orange);
             particleRing = new ParticleRing(100, PostTint);

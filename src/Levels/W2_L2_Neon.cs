@@ -61,7 +61,7 @@ namespace Pelravo.Levels
             {
                 angleDegrees += 360 / 6;
                 angleRadians = angleDegrees / 360 * 6.2831855f;
-                instances[i].Position = new Vector3((float)Math.Cos((double)angleRadians) * ringRadius, 0, (float)Math.Sin((double)angleRadians) * ringRadius);
+                instances[i].Position = new Vector3((float)Math.Cos(angleRadians) * ringRadius, 0, (float)Math.Sin(angleRadians) * ringRadius);
             }
             angleDegrees = 0;
             ringRadius = 200;
@@ -70,7 +70,7 @@ namespace Pelravo.Levels
                 angleDegrees += 360f / 12;
 
                 angleRadians = angleDegrees / 360 * 6.2831855f;
-                instances[i].Position = new Vector3((float)Math.Cos((double)angleRadians) * ringRadius, 0, (float)Math.Sin((double)angleRadians) * ringRadius);
+                instances[i].Position = new Vector3((float)Math.Cos(angleRadians) * ringRadius, 0, (float)Math.Sin(angleRadians) * ringRadius);
                 // Base angles in degrees for the rotating rings are stored so that Update can
                 // advance them. Indices 6..17 map to InnerRing 0..11.
                 InnerRing[i - 6] = angleDegrees;
@@ -85,7 +85,7 @@ namespace Pelravo.Levels
                 angleDegrees += 360 / 18;
 
                 angleRadians = angleDegrees / 360 * 6.2831855f;
-                instances[i].Position = new Vector3((float)Math.Cos((double)angleRadians) * ringRadius, 0, (float)Math.Sin((double)angleRadians) * ringRadius);
+                instances[i].Position = new Vector3((float)Math.Cos(angleRadians) * ringRadius, 0, (float)Math.Sin(angleRadians) * ringRadius);
                 OuterRing[i - 18] = angleDegrees;
 
             }
@@ -97,7 +97,7 @@ namespace Pelravo.Levels
                 angleDegrees += 360f / 25;
 
                 angleRadians = angleDegrees / 360 * 6.2831855f;
-                instances[i].Position = new Vector3((float)Math.Cos((double)angleRadians) * ringRadius, 0, (float)Math.Sin((double)angleRadians) * ringRadius);
+                instances[i].Position = new Vector3((float)Math.Cos(angleRadians) * ringRadius, 0, (float)Math.Sin(angleRadians) * ringRadius);
             }
 
 
@@ -115,7 +115,7 @@ namespace Pelravo.Levels
                 // time.
                 InnerRing[i - 6] += RevolutionSpeed * BaseGame.ElapsedTimeThisFrameInMs;
                 angleRadians = InnerRing[i - 6] / 360 * 6.2831855f;
-                Vector3 newPosition = new Vector3((float)Math.Cos((double)angleRadians) * ringRadius, 0, (float)Math.Sin((double)angleRadians) * ringRadius);
+                Vector3 newPosition = new Vector3((float)Math.Cos(angleRadians) * ringRadius, 0, (float)Math.Sin(angleRadians) * ringRadius);
                 instances[i].Position = newPosition;
                 // The collision shape must be moved along with the render instance, or landings
                 // would register at the block's old position.
@@ -127,7 +127,7 @@ namespace Pelravo.Levels
                 OuterRing[i - 18] -= RevolutionSpeed * BaseGame.ElapsedTimeThisFrameInMs;
 
                 angleRadians = OuterRing[i - 18] / 360 * 6.2831855f;
-                Vector3 newPosition = new Vector3((float)Math.Cos((double)angleRadians) * ringRadius, 0, (float)Math.Sin((double)angleRadians) * ringRadius);
+                Vector3 newPosition = new Vector3((float)Math.Cos(angleRadians) * ringRadius, 0, (float)Math.Sin(angleRadians) * ringRadius);
                 instances[i].Position = newPosition;
                 collisionInstances[i].Move(newPosition);
             }

@@ -373,7 +373,7 @@ namespace Pelravo.Levels
                 // Fade time advances in Render, so it follows rendered frames rather than Update
                 // calls.
                 currentLightningTime += Pelravo.Game.BaseGame.ElapsedTimeThisFrameInMs;
-                float percentTime = (float)currentLightningTime / (float)LightningTime;
+                float percentTime = currentLightningTime / LightningTime;
                 if (percentTime > 1)
                 {
                     percentTime = 1;

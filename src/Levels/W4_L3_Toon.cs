@@ -22,7 +22,7 @@ namespace Pelravo.Levels
         {
             this.levelNumber = 16;
             this.numBlocks = 109;
-            instancedModel = (InstancedModel)BaseGame.Content.Load<InstancedModel>(Path.Combine(Directories.ContentDirectory, @"round_platform"));
+            instancedModel = BaseGame.Content.Load<InstancedModel>(Path.Combine(Directories.ContentDirectory, @"round_platform"));
             PreTint = new Vector4(0.5f, 0.5f, 0.5f, 1f);
             PostTint = ColorHelper.ConvertColorToVector4(ColorHelper.Orange);
             particleRing = new ParticleRing(100, PostTint);

@@ -61,11 +61,11 @@ namespace Pelravo.Levels
                 float angleRad = angleDeg / 360 * 6.2831855f;
                 if (i < numBlocks)
                 {
-                    instances[i].Position = new Vector3((float)Math.Cos((double)angleRad) * radius, 900 + i * -20f, (float)Math.Sin((double)angleRad) * radius);
+                    instances[i].Position = new Vector3((float)Math.Cos(angleRad) * radius, 900 + i * -20f, (float)Math.Sin(angleRad) * radius);
                 }
                 else
                 {
-                    goalInstance.Position = new Vector3((float)Math.Cos((double)angleRad) * radius, 900 + i * -20f, (float)Math.Sin((double)angleRad) * radius);
+                    goalInstance.Position = new Vector3((float)Math.Cos(angleRad) * radius, 900 + i * -20f, (float)Math.Sin(angleRad) * radius);
                 }
             }
             base.Reset();
