@@ -60,7 +60,7 @@ namespace Pelravo.Levels
             for (int i = 0; i < 6; i++)
             {
                 angleDegrees += 360 / 6;
-                angleRadians = angleDegrees / 360 * 6.2831855f;
+                angleRadians = angleDegrees / 360 * MathHelper.TwoPi;
                 instances[i].Position = new Vector3((float)Math.Cos(angleRadians) * ringRadius, 0, (float)Math.Sin(angleRadians) * ringRadius);
             }
             angleDegrees = 0;
@@ -69,7 +69,7 @@ namespace Pelravo.Levels
             {
                 angleDegrees += 360f / 12;
 
-                angleRadians = angleDegrees / 360 * 6.2831855f;
+                angleRadians = angleDegrees / 360 * MathHelper.TwoPi;
                 instances[i].Position = new Vector3((float)Math.Cos(angleRadians) * ringRadius, 0, (float)Math.Sin(angleRadians) * ringRadius);
                 // Base angles in degrees for the rotating rings are stored so that Update can
                 // advance them. Indices 6..17 map to InnerRing 0..11.
@@ -84,7 +84,7 @@ namespace Pelravo.Levels
                 // rings use float division.
                 angleDegrees += 360 / 18;
 
-                angleRadians = angleDegrees / 360 * 6.2831855f;
+                angleRadians = angleDegrees / 360 * MathHelper.TwoPi;
                 instances[i].Position = new Vector3((float)Math.Cos(angleRadians) * ringRadius, 0, (float)Math.Sin(angleRadians) * ringRadius);
                 OuterRing[i - 18] = angleDegrees;
 
@@ -96,7 +96,7 @@ namespace Pelravo.Levels
             {
                 angleDegrees += 360f / 25;
 
-                angleRadians = angleDegrees / 360 * 6.2831855f;
+                angleRadians = angleDegrees / 360 * MathHelper.TwoPi;
                 instances[i].Position = new Vector3((float)Math.Cos(angleRadians) * ringRadius, 0, (float)Math.Sin(angleRadians) * ringRadius);
             }
 
@@ -114,7 +114,7 @@ namespace Pelravo.Levels
                 // opposite way. The angles are never wrapped, so they grow without bound over
                 // time.
                 InnerRing[i - 6] += RevolutionSpeed * BaseGame.ElapsedTimeThisFrameInMs;
-                angleRadians = InnerRing[i - 6] / 360 * 6.2831855f;
+                angleRadians = InnerRing[i - 6] / 360 * MathHelper.TwoPi;
                 Vector3 newPosition = new Vector3((float)Math.Cos(angleRadians) * ringRadius, 0, (float)Math.Sin(angleRadians) * ringRadius);
                 instances[i].Position = newPosition;
                 // The collision shape must be moved along with the render instance, or landings
@@ -126,7 +126,7 @@ namespace Pelravo.Levels
             {
                 OuterRing[i - 18] -= RevolutionSpeed * BaseGame.ElapsedTimeThisFrameInMs;
 
-                angleRadians = OuterRing[i - 18] / 360 * 6.2831855f;
+                angleRadians = OuterRing[i - 18] / 360 * MathHelper.TwoPi;
                 Vector3 newPosition = new Vector3((float)Math.Cos(angleRadians) * ringRadius, 0, (float)Math.Sin(angleRadians) * ringRadius);
                 instances[i].Position = newPosition;
                 collisionInstances[i].Move(newPosition);

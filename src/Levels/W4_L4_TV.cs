@@ -57,8 +57,8 @@ namespace Pelravo.Levels
                  // The angle step keeps arc spacing roughly constant at 110 units: 360 /
                  // (circumference / 110) degrees. For example, at radius 98 the step is about 64.3
                  // degrees, shrinking as the spiral widens.
-                 angleDeg = angleDeg + 360 / (6.2831855f * radius / 110);
-                float angleRad = angleDeg / 360 * 6.2831855f;
+                 angleDeg = angleDeg + 360 / (MathHelper.TwoPi * radius / 110);
+                float angleRad = angleDeg / 360 * MathHelper.TwoPi;
                 if (i < numBlocks)
                 {
                     instances[i].Position = new Vector3((float)Math.Cos(angleRad) * radius, 900 + i * -20f, (float)Math.Sin(angleRad) * radius);
