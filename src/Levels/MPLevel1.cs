@@ -115,7 +115,7 @@ namespace Pelravo.Levels
       public override void Update()
       {
          float buttonOffset = 100.0f;
-         Vector3 Ring = new Vector3(0.0f, 0.0f, 0.0f);
+         Vector3 position = new Vector3(0.0f, 0.0f, 0.0f);
          float radians;
 
          for (int a = 0; a < 4; a++)
@@ -123,11 +123,11 @@ namespace Pelravo.Levels
             // The angle keeps growing without wrapping; cos and sin handle any value.
             InnerRing[a] += RevolutionSpeed * BaseGame.ElapsedTimeThisFrameInMs;
             radians = (InnerRing[a] / 360) * MathHelper.TwoPi;
-            Ring = new Vector3((float)Math.Cos(radians) * buttonOffset, -20.0f, (float)Math.Sin(radians) * buttonOffset);
-            this.instances[a + 21].Position = Ring;
+            position = new Vector3((float)Math.Cos(radians) * buttonOffset, -20.0f, (float)Math.Sin(radians) * buttonOffset);
+            this.instances[a + 21].Position = position;
             // The collision shape is moved along with the visual block so players collide with
             // where the block actually is.
-            this.collisionInstances[a + 21].Move(Ring);
+            this.collisionInstances[a + 21].Move(position);
          }
 
          base.Update();

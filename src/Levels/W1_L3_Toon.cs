@@ -51,37 +51,37 @@ namespace Pelravo.Levels
             game.Player.Camera.Reset();
 
 
-            // Radius of both spirals. currentHeight is treated as an angle in degrees, so each
+            // Radius of both spirals. angleDegrees is treated as an angle in degrees, so each
             // block turns 18 degrees further round; 19 blocks cover 342 degrees.
-            float theta = 400;
-            float currentHeight = 10*13.4f;
+            float radius = 400;
+            float angleDegrees = 10*13.4f;
 
             float angle;
             for (int i = 0; i < 19; i++)
             {
                 // Added before use, so the first block sits at 134 + 18 = 152 degrees, not 134.
-                currentHeight += 18;
-                angle = (currentHeight / 360f) * MathHelper.TwoPi;
+                angleDegrees += 18;
+                angle = (angleDegrees / 360f) * MathHelper.TwoPi;
 
                 // The spiral is centred on (282, -282). Heights climb 11 per block, from 20 up to
                 // 20 + 18 * 11 = 218.
-                instances[i].Position = new Vector3(94f * 3f + (float)Math.Cos(angle) * theta,
+                instances[i].Position = new Vector3(94f * 3f + (float)Math.Cos(angle) * radius,
                                                     10 * 2 + i * 11,
-                                                 -94f * 3f + (float)Math.Sin(angle) * theta);
+                                                 -94f * 3f + (float)Math.Sin(angle) * radius);
 
             }
             // The second spiral starts at 332 degrees, centred on the mirrored point (-282, 282),
             // with the same heights.
-            currentHeight = 31.4f*10;
+            angleDegrees = 31.4f*10;
             for (int i = 0; i < 19; i++)
             {
-                currentHeight += 18;
-                angle = (currentHeight / 360f) * MathHelper.TwoPi;
+                angleDegrees += 18;
+                angle = (angleDegrees / 360f) * MathHelper.TwoPi;
 
                 // Offset by 19 so it fills the second half of the 38 instances.
-                instances[i + 19].Position = new Vector3(-94f * 3f + (float)Math.Cos(angle) * theta,
+                instances[i + 19].Position = new Vector3(-94f * 3f + (float)Math.Cos(angle) * radius,
                                                          10 * 2 + i * 11,
-                                                          94f * 3f + (float)Math.Sin(angle) * theta);
+                                                          94f * 3f + (float)Math.Sin(angle) * radius);
             }
 
             base.Reset();

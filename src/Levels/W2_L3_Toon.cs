@@ -51,12 +51,12 @@ namespace Pelravo.Levels
             float radius = 370;
             float angle = 314;
 
-            float tangle;
+            float radians;
 
             for (int i = 0; i < 23; i++)
             {
                 angle += 15.6f;
-                tangle = angle / 360 * 2 * (float)Math.PI;
+                radians = angle / 360 * 2 * (float)Math.PI;
 
                 // Skipping zero keeps the heights symmetric: passes 0–10 run from 185 down to 35,
                 // passes 11–21 run from 35 back up to 185, and pass 22 would give 12 × 15 + 20 =
@@ -66,9 +66,9 @@ namespace Pelravo.Levels
                     blockNumber--;
 
                 if (i < 22)
-                    instances[i].Position = new Vector3(315 + (float)Math.Cos(tangle) * radius, Math.Abs(blockNumber) * 15 + 20, -315 + (float)Math.Sin(tangle) * radius);
+                    instances[i].Position = new Vector3(315 + (float)Math.Cos(radians) * radius, Math.Abs(blockNumber) * 15 + 20, -315 + (float)Math.Sin(radians) * radius);
                 else
-                    startInstance.Position = new Vector3(315 + (float)Math.Cos(tangle) * radius, 200, -315 + (float)Math.Sin(tangle) * radius);
+                    startInstance.Position = new Vector3(315 + (float)Math.Cos(radians) * radius, 200, -315 + (float)Math.Sin(radians) * radius);
 
             }
 
@@ -79,16 +79,16 @@ namespace Pelravo.Levels
             for (int i = 0; i < 23; i++)
             {
                 angle += 15.6f;
-                tangle = angle / 360 * 2 * (float)Math.PI;
+                radians = angle / 360 * 2 * (float)Math.PI;
 
                 int blockNumber = i - 10;
                 if (blockNumber <= 0)
                     blockNumber--;
 
                 if (i < 22)
-                    instances[i + 22].Position = new Vector3(-315 + (float)Math.Cos(tangle) * radius, Math.Abs(blockNumber) * 15 + 20, 315 + (float)Math.Sin(tangle) * radius);
+                    instances[i + 22].Position = new Vector3(-315 + (float)Math.Cos(radians) * radius, Math.Abs(blockNumber) * 15 + 20, 315 + (float)Math.Sin(radians) * radius);
                 else
-                    goalInstance.Position = new Vector3(-315 + (float)Math.Cos(tangle) * radius, 200, 315 + (float)Math.Sin(tangle) * radius);
+                    goalInstance.Position = new Vector3(-315 + (float)Math.Cos(radians) * radius, 200, 315 + (float)Math.Sin(radians) * radius);
             }
 
             base.Reset();

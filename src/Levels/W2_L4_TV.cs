@@ -63,24 +63,24 @@ namespace Pelravo.Levels
             game.Player.Position = new Vector3(400, 100, 223);
             game.Player.PropagatePlayerPropertiesToCamera();
             game.Player.Camera.Reset();
-            float rad = 90f;
+            float radius = 90f;
             float deg = -145;
 
             //same as spiral, just reversed. Also distance around the circle is kept constant this time...
             for (int i = 0; i < 46; i++)
             {
-                // The angle step is 110 / rad radians, so each step covers an arc of about 110
-                // units even as the radius grows by 8. At rad 98 the step is about 64 degrees, and
-                // at rad 450 it is about 14 degrees.
-                rad += 8; deg += (360.0f / (MathHelper.TwoPi * rad / 110));
+                // The angle step is 110 / radius radians, so each step covers an arc of about 110
+                // units even as the radius grows by 8. At radius 98 the step is about 64 degrees, and
+                // at radius 450 it is about 14 degrees.
+                radius += 8; deg += (360.0f / (MathHelper.TwoPi * radius / 110));
                 float angle = (deg / 360.0f) * MathHelper.TwoPi;
 
                 // Blocks 0 to 44 drop by 20 units each, from 900 down to 20. The 46th position, at
                 // y = 0, is used for the start block.
                 if (i < 45)
-                    instances[i].Position = new Vector3((float)Math.Cos(angle) * rad, 900 - i * 20, (float)Math.Sin(angle) * rad);
+                    instances[i].Position = new Vector3((float)Math.Cos(angle) * radius, 900 - i * 20, (float)Math.Sin(angle) * radius);
                 else
-                    startInstance.Position = new Vector3((float)Math.Cos(angle) * rad, 900 - i * 20, (float)Math.Sin(angle) * rad);
+                    startInstance.Position = new Vector3((float)Math.Cos(angle) * radius, 900 - i * 20, (float)Math.Sin(angle) * radius);
             }
 
             // Called last so the base reset sees the positions set above.

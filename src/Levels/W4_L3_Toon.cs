@@ -48,7 +48,7 @@ namespace Pelravo.Levels
 
             // Outer ring, radius 370 at y 20. Angles are in degrees and converted by dividing by
             // the degrees in a circle, then scaling by 2π.
-            float rad = 315 + 55;
+            float radius = 315 + 55;
             float ang = 314;
             // There are 23 steps of 15.6°. The first 22 steps place platforms, starting at 329.6°.
             // The 23rd step, at 672.8° (that is, 312.8°), places the start block. The ring thus
@@ -59,8 +59,8 @@ namespace Pelravo.Levels
                 float rRad = (ang / EngineMath.DegreesInACircle) * MathHelper.TwoPi;
                 // The index i < 22 fills instances 0 to 21. The last step puts startInstance there
                 // instead.
-                if (i < 22) instances[i].Position = new Vector3(315 + (float)Math.Cos(rRad) * rad, 20, -315 + (float)Math.Sin(rRad) * rad);
-                else startInstance.Position = new Vector3(315 + (float)Math.Cos(rRad) * rad, 20, -315 + (float)Math.Sin(rRad) * rad);
+                if (i < 22) instances[i].Position = new Vector3(315 + (float)Math.Cos(rRad) * radius, 20, -315 + (float)Math.Sin(rRad) * radius);
+                else startInstance.Position = new Vector3(315 + (float)Math.Cos(rRad) * radius, 20, -315 + (float)Math.Sin(rRad) * radius);
             }
             // The second outer ring starts 180° on from the first, around the opposite centre. Its
             // last step places the goal block, and instances 22 to 43 are filled.
@@ -69,10 +69,10 @@ namespace Pelravo.Levels
             {
                 ang += 15.6f;
                 float rRad = (ang / EngineMath.DegreesInACircle) * MathHelper.TwoPi;
-                if (i < 22) instances[i + 22].Position = new Vector3(-315 + (float)Math.Cos(rRad) * rad, 20, 315 + (float)Math.Sin(rRad) * rad);
-                else goalInstance.Position = new Vector3(-315 + (float)Math.Cos(rRad) * rad, 20, 315 + (float)Math.Sin(rRad) * rad);
+                if (i < 22) instances[i + 22].Position = new Vector3(-315 + (float)Math.Cos(rRad) * radius, 20, 315 + (float)Math.Sin(rRad) * radius);
+                else goalInstance.Position = new Vector3(-315 + (float)Math.Cos(rRad) * radius, 20, 315 + (float)Math.Sin(rRad) * radius);
             }
-            rad = 265 + 15;
+            radius = 265 + 15;
             ang = 0;
             // Middle rings, radius 280 at y 100, with 17 evenly spaced platforms. The first
             // platform is at 21.2° and the last at 360°.
@@ -80,32 +80,32 @@ namespace Pelravo.Levels
             {
                 ang += 360f / 17f;
                 float rRad = (ang / EngineMath.DegreesInACircle) * MathHelper.TwoPi;
-                instances[i].Position = new Vector3(315 + (float)Math.Cos(rRad) * rad, 100, -315 + (float)Math.Sin(rRad) * rad);
+                instances[i].Position = new Vector3(315 + (float)Math.Cos(rRad) * radius, 100, -315 + (float)Math.Sin(rRad) * radius);
             }
-            rad = 265 + 15;
+            radius = 265 + 15;
             ang = 0;
             for (int i = 61; i < 78; i++)
             {
                 ang += 360f / 17f;
                 float rRad = (ang / EngineMath.DegreesInACircle) * MathHelper.TwoPi;
-                instances[i].Position = new Vector3(-315 + (float)Math.Cos(rRad) * rad, 100, 315 + (float)Math.Sin(rRad) * rad);
+                instances[i].Position = new Vector3(-315 + (float)Math.Cos(rRad) * radius, 100, 315 + (float)Math.Sin(rRad) * radius);
             }
-            rad = 175 + 25;
+            radius = 175 + 25;
             ang = 0;
             // Upper rings, radius 200 at y 190, with 14 platforms spaced 25.7° apart.
             for (int i = 78; i < 92; i++)
             {
                 ang += 360f / 14f;
                 float rRad = (ang / EngineMath.DegreesInACircle) * MathHelper.TwoPi;
-                instances[i].Position = new Vector3(315 + (float)Math.Cos(rRad) * rad, 190, -315 + (float)Math.Sin(rRad) * rad);
+                instances[i].Position = new Vector3(315 + (float)Math.Cos(rRad) * radius, 190, -315 + (float)Math.Sin(rRad) * radius);
             }
-            rad = 175 + 25;
+            radius = 175 + 25;
             ang = 0;
             for (int i = 92; i < 106; i++)
             {
                 ang += 360f / 14f;
                 float rRad = (ang / EngineMath.DegreesInACircle) * MathHelper.TwoPi;
-                instances[i].Position = new Vector3(-315 + (float)Math.Cos(rRad) * rad, 190, 315 + (float)Math.Sin(rRad) * rad);
+                instances[i].Position = new Vector3(-315 + (float)Math.Cos(rRad) * radius, 190, 315 + (float)Math.Sin(rRad) * radius);
             }
             // One block at the origin and one on the diagonal toward each centre, linking the two
             // towers at upper-ring height.
