@@ -34,7 +34,7 @@ namespace Pelravo.Levels
             PlayerTwoThree = 3,
             PlayerTwoFour = 4
         }
-        protected BlockOwnership[] blockOwnerShip;
+        protected BlockOwnership[] blockOwnership;
 
         public ParticleRing particleRing2;
         public Vector4 PostTintHigh;
@@ -124,7 +124,7 @@ namespace Pelravo.Levels
         {
             // The ownership array must exist before base initialisation, because Reset, reached
             // from the base, indexes it for every block.
-            blockOwnerShip = new BlockOwnership[numBlocks];
+            blockOwnership = new BlockOwnership[numBlocks];
             base.Initialise();
         }
 
@@ -133,7 +133,7 @@ namespace Pelravo.Levels
             goal.ReplacementTexture = startTex;
             for (int i = 0; i < numBlocks; i++)
             {
-                blockOwnerShip[i] = BlockOwnership.Neutral;
+                blockOwnership[i] = BlockOwnership.Neutral;
             }
             // All ownership, counts and streak state return to neutral before the base reset, so a
             // replayed level starts level for both players.
@@ -170,7 +170,7 @@ namespace Pelravo.Levels
                             int k = 0;
                             for (int i = 0; i < instances.Count; i++)
                             {
-                                if ((int)blockOwnerShip[i] == j)
+                                if ((int)blockOwnership[i] == j)
                                 {
                                     k++;
                                 }
@@ -183,7 +183,7 @@ namespace Pelravo.Levels
                             int l = 0;
                             for (int i = 0; i < instances.Count; i++)
                             {
-                                if ((int)blockOwnerShip[i] == j)
+                                if ((int)blockOwnership[i] == j)
                                 {
                                     instanceTransforms[l] = instances[i].RenderMatrix;
                                     tintInstances[l] = instances[i].Tint;
@@ -228,7 +228,7 @@ namespace Pelravo.Levels
                             int k = 0;
                             for (int i = 0; i < instances.Count; i++)
                             {
-                                if ((int)blockOwnerShip[i] == j)
+                                if ((int)blockOwnership[i] == j)
                                 {
                                     k++;
                                 }
@@ -238,7 +238,7 @@ namespace Pelravo.Levels
                             int l = 0;
                             for (int i = 0; i < instances.Count; i++)
                             {
-                                if ((int)blockOwnerShip[i] == j)
+                                if ((int)blockOwnership[i] == j)
                                 {
                                     instanceTransforms[l] = instances[i].RenderMatrix;
                                     tintInstances[l] = instances[i].Tint;
@@ -274,7 +274,7 @@ namespace Pelravo.Levels
                     int i2 = 0;
                     for (int i = 0; i < instances.Count; i++)
                     {
-                        if ((int)blockOwnerShip[i] == 0)
+                        if ((int)blockOwnership[i] == 0)
                         {
                             instanceTransforms[i2] = instances[i].RenderMatrix;
                             tintInstances[i2] = instances[i].Tint;
@@ -316,7 +316,7 @@ namespace Pelravo.Levels
                 if (index < numBlocks)
                 {
                     //the neutral case
-                    switch (blockOwnerShip[index])
+                    switch (blockOwnership[index])
                     {
                         case BlockOwnership.Neutral:
                             // Landing on a neutral block advances the lander's ring before reading
@@ -325,21 +325,21 @@ namespace Pelravo.Levels
                             if (game.ActivePlayer == 0)
                             {
                                 MultiplierRing++;
-                                blockOwnerShip[index] = (BlockOwnership)(0 - Multiplier);
+                                blockOwnership[index] = (BlockOwnership)(0 - Multiplier);
                                 instances[index].Tint = PostTint;
                                 playerOneOwns++;
                             }
                             else
                             {
                                 P2MultiplierRing++;
-                                blockOwnerShip[index] = (BlockOwnership)P2Multiplier;
+                                blockOwnership[index] = (BlockOwnership)P2Multiplier;
                                 instances[index].Tint = PostTintTwo;
                                 playerTwoOwns++;
                             }
                             // A fresh claim above magnitude 1 moves the block from type-one to the
                             // matching higher type. This assumes neutral blocks are counted as
                             // type one.
-                            switch (blockOwnerShip[index])
+                            switch (blockOwnership[index])
                             {
                                 case BlockOwnership.Neutral:
                                 case BlockOwnership.PlayerOne:
@@ -375,22 +375,22 @@ namespace Pelravo.Levels
                                 // Crossing or reaching zero skips Neutral, so a -1 block hit with
                                 // multiplier 1 becomes +1, and a -4 block hit with multiplier 2
                                 // becomes -2, staying with player one.
-                                BlockOwnership oldOwnership = blockOwnerShip[index];
+                                BlockOwnership oldOwnership = blockOwnership[index];
                                 P2MultiplierRing++;
-                                blockOwnerShip[index] = (BlockOwnership)((int)blockOwnerShip[index] + P2Multiplier);
-                                if ((int)blockOwnerShip[index] >= 0)
+                                blockOwnership[index] = (BlockOwnership)((int)blockOwnership[index] + P2Multiplier);
+                                if ((int)blockOwnership[index] >= 0)
                                 {
-                                    blockOwnerShip[index] = (BlockOwnership)((int)blockOwnerShip[index] + 1);
+                                    blockOwnership[index] = (BlockOwnership)((int)blockOwnership[index] + 1);
                                 }
                                 // The owner counters and tint change only when the sign flips. A
                                 // partial weakening keeps player one's tint.
-                                if ((int)blockOwnerShip[index] > 0)
+                                if ((int)blockOwnership[index] > 0)
                                 {
                                     instances[index].Tint = PostTintTwo;
                                     playerTwoOwns += 1;
                                     playerOneOwns -= 1;
                                 }
-                                BlockOwnership newOwnership = blockOwnerShip[index];
+                                BlockOwnership newOwnership = blockOwnership[index];
                                 // The old type count is decremented and the new magnitude's count
                                 // incremented. Example: PlayerOneTwo hit with multiplier 3 gives
                                 // -2+3=1, then +1 = 2, so it becomes PlayerTwoTwo and type two.
@@ -490,21 +490,21 @@ namespace Pelravo.Levels
                             // with multiplier 1 gives 0, then -1.
                             if (game.ActivePlayer == 0)
                             {
-                                BlockOwnership oldOwnership = blockOwnerShip[index];
+                                BlockOwnership oldOwnership = blockOwnership[index];
                                 MultiplierRing++;
-                                blockOwnerShip[index] = (BlockOwnership)((int)blockOwnerShip[index] - Multiplier);
-                                if ((int)blockOwnerShip[index] <= 0)
+                                blockOwnership[index] = (BlockOwnership)((int)blockOwnership[index] - Multiplier);
+                                if ((int)blockOwnership[index] <= 0)
                                 {
-                                    blockOwnerShip[index] = (BlockOwnership)((int)blockOwnerShip[index] - 1);
+                                    blockOwnership[index] = (BlockOwnership)((int)blockOwnership[index] - 1);
                                 }
 
-                                if ((int)blockOwnerShip[index] < 0)
+                                if ((int)blockOwnership[index] < 0)
                                 {
                                     instances[index].Tint = PostTint;
                                     playerTwoOwns -= 1;
                                     playerOneOwns += 1;
                                 }
-                                BlockOwnership newOwnership = blockOwnerShip[index];
+                                BlockOwnership newOwnership = blockOwnership[index];
                                 switch (oldOwnership)
                                 {
                                     case BlockOwnership.PlayerTwoFour:

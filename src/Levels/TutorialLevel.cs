@@ -20,7 +20,7 @@ namespace Pelravo.Levels {
 	/// </summary>
 	internal class TutorialLevel : ILevel {
 		private bool cameraScrolling;
-		private bool cameraScollingLeft;
+		private bool cameraScrollingLeft;
 		/// <summary>
 		/// Setter used when a scroll finishes: it clears the flag and rewinds the timer so the next
 		/// scroll starts from zero. Steps that start a scroll set the field directly, relying on
@@ -95,10 +95,10 @@ namespace Pelravo.Levels {
 				InitialiseNextTransition();
 				// Snaps to the exact end value, so a long frame cannot overshoot past 80 or below
 				// 0.
-				return (cameraScollingLeft) ? (80) : (0);
+				return (cameraScrollingLeft) ? (80) : (0);
 			}
 			else {
-				if (cameraScollingLeft) { 
+				if (cameraScrollingLeft) { 
 					return 80 * x;
 				}
 				else {
@@ -116,7 +116,7 @@ namespace Pelravo.Levels {
 			switch (currentTransition + 1) {
 			case 0:
 				cameraScrolling = true;
-				cameraScollingLeft = true;
+				cameraScrollingLeft = true;
 				break;
 			case 1:
 				game.MessageScreenPercentX = 0.35f;
@@ -279,7 +279,7 @@ namespace Pelravo.Levels {
 				// advances to step 14, which is free play.
 				game.MessageRender = false;
 				cameraScrolling = true;
-				cameraScollingLeft = false;
+				cameraScrollingLeft = false;
 				break;
 
 			case 14:
@@ -291,7 +291,7 @@ namespace Pelravo.Levels {
 				break;
 			case 15:
 				cameraScrolling = true;
-				cameraScollingLeft = true;
+				cameraScrollingLeft = true;
 				break;
 
 			case 16:
@@ -330,7 +330,7 @@ namespace Pelravo.Levels {
 			case 19:
 				game.MessageRender = false;
 				cameraScrolling = true;
-				cameraScollingLeft = false;
+				cameraScrollingLeft = false;
 				break;
 			case 20:
 				// Final step: control returns to the player for the jump to the goal. No later

@@ -26,7 +26,7 @@ namespace Pelravo.Levels
         #endregion
 
         // Bool for transition
-        private bool cameraScrolling = false, cameraScollingLeft = false;
+        private bool cameraScrolling = false, cameraScrollingLeft = false;
         /// <summary>
         /// Writing through this property also restarts the scroll timer. InitialiseNextTransition
         /// sets the backing fields directly, so it depends on the timer already being 0.
@@ -94,11 +94,11 @@ namespace Pelravo.Levels
 
                 InitialiseNextTransition();
 
-                return (this.cameraScollingLeft ? 80 : 0);
+                return (this.cameraScrollingLeft ? 80 : 0);
             }
             else
             {
-                return (this.cameraScollingLeft ? 80 * percentPast : (80 - (80 * percentPast)));
+                return (this.cameraScrollingLeft ? 80 * percentPast : (80 - (80 * percentPast)));
             }
         }
         /// <summary>
@@ -112,7 +112,7 @@ namespace Pelravo.Levels
             {
                 case 1:
                     // Scroll left, from offset 0 out to 80.
-                    cameraScrolling = cameraScollingLeft = true;
+                    cameraScrolling = cameraScrollingLeft = true;
                     break;
                 case 2:
                     game.MessageScreenPercentX = 0.35f;
@@ -146,7 +146,7 @@ namespace Pelravo.Levels
                     // Scroll back from 80 to 0 with the message panels hidden.
                     game.MessageRender = false;
                     cameraScrolling = true;
-                    cameraScollingLeft = false;
+                    cameraScrollingLeft = false;
                     break;
                 case 6:
                     game.Player.MoveViaWaypoint = false;

@@ -43,7 +43,7 @@ namespace Pelravo.Levels
                 currentCameraScrollTime = 0f;
             }
         }
-        bool cameraScollingLeft;
+        bool cameraScrollingLeft;
         #endregion
         #region Lightning Variables
         protected float LightningTime = 700f;
@@ -114,12 +114,12 @@ namespace Pelravo.Levels
                 if (currentTransition == 0 && !BaseGame.IsTrialMode)
                     currentTransition++;
                 InitialiseNextTransition();
-                if (cameraScollingLeft)
+                if (cameraScrollingLeft)
                     return 80f;
                 else
                     return 0f;
             }
-            if (cameraScollingLeft)
+            if (cameraScrollingLeft)
                 return 80f * percent;
             else
                 return 80f - (80f * percent);
@@ -133,7 +133,7 @@ namespace Pelravo.Levels
             {
                 case 1:
                     cameraScrolling = true;
-                    cameraScollingLeft = true;
+                    cameraScrollingLeft = true;
                     break;
                 //"Brave Art has come across the lair of the Gods!"
                 case 2:
@@ -178,7 +178,7 @@ namespace Pelravo.Levels
                 case 5:
                     game.MessageRender = false;
                     cameraScrolling = true;
-                    cameraScollingLeft = false;
+                    cameraScrollingLeft = false;
                     break;
                 // The final step hands control back to the player and resets the level for real
                 // play. After it the counter stays at 6.
