@@ -517,18 +517,18 @@ namespace Pelravo.Levels
 
                     // Types 1 to 3 each draw with their own textured model. Type 0 blocks are
                     // drawn after the loop with the base model.
-                    for (int index2 = 1; index2 < 4; index2++)
+                    for (int type = 1; type < 4; type++)
                     {
-                        if (blocktypeCounts[index2] > 0)
+                        if (blocktypeCounts[type] > 0)
                         {
-                            size -= blocktypeCounts[index2];
-                            Array.Resize(ref instanceTransforms, blocktypeCounts[index2]);
-                            Array.Resize(ref tintInstances, blocktypeCounts[index2]);
+                            size -= blocktypeCounts[type];
+                            Array.Resize(ref instanceTransforms, blocktypeCounts[type]);
+                            Array.Resize(ref tintInstances, blocktypeCounts[type]);
 
                             int blockIndex = 0;
                             for (int i = 0; i < instances.Count; i++)
                             {
-                                if ((int)blockTypes[i] == index2 && !beenJumpedOn[i])
+                                if ((int)blockTypes[i] == type && !beenJumpedOn[i])
                                 {
                                     instanceTransforms[blockIndex] = instances[i].RenderMatrix;
                                     tintInstances[blockIndex] = instances[i].Tint;
@@ -536,7 +536,7 @@ namespace Pelravo.Levels
                                 }
                             }
 
-                            switch (index2)
+                            switch (type)
                             {
                                 case (1):
                                     twoModel.DrawInstances(instanceTransforms, tintInstances, BaseGame.ViewMatrix,

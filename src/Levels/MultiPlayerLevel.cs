@@ -271,14 +271,14 @@ namespace Pelravo.Levels
                     // Otherwise the fill loop overruns the buffer or leaves stale entries.
                     Array.Resize(ref instanceTransforms, numBlocks - playerOneOwns - playerTwoOwns);
                     Array.Resize(ref tintInstances, numBlocks - playerOneOwns - playerTwoOwns);
-                    int i2 = 0;
+                    int index = 0;
                     for (int i = 0; i < instances.Count; i++)
                     {
                         if ((int)blockOwnership[i] == 0)
                         {
-                            instanceTransforms[i2] = instances[i].RenderMatrix;
-                            tintInstances[i2] = instances[i].Tint;
-                            i2++;
+                            instanceTransforms[index] = instances[i].RenderMatrix;
+                            tintInstances[index] = instances[i].Tint;
+                            index++;
                         }
                     }
                     instancedModel.DrawInstances(instanceTransforms, tintInstances, BaseGame.ViewMatrix, BaseGame.ProjectionMatrix);
