@@ -36,10 +36,10 @@ namespace Pelravo.Levels
             // Sets the music for the level
             Sound.Play(SoundFiles.Pelravo);
 
-            game.Background = new Pelravo.Game.Backgrounds.Background();
+            game.Background = new Background();
 
             // The menu always uses the sketch look, whatever renderer was active before.
-            game.Renderer = Pelravo.YourGame.SketchRenderer;
+            game.Renderer = YourGame.SketchRenderer;
 
             base.Initialise();
         }

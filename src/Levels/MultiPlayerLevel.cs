@@ -291,7 +291,7 @@ namespace Pelravo.Levels
 
         public override void Render()
         {
-            particleRing2.Render(); ;
+            particleRing2.Render();
             base.Render();
         }
 
@@ -325,7 +325,7 @@ namespace Pelravo.Levels
                             if (game.ActivePlayer == 0)
                             {
                                 MultiplierRing++;
-                                blockOwnership[index] = (BlockOwnership)(0 - Multiplier);
+                                blockOwnership[index] = (BlockOwnership)(-Multiplier);
                                 instances[index].Tint = PostTint;
                                 playerOneOwns++;
                             }

@@ -68,7 +68,7 @@ namespace Pelravo.Levels {
 
 			game.Renderer = YourGame.SketchRenderer;
 
-			game.CurrentGameState = GameScreens.GameState.InProgress;
+			game.CurrentGameState = GameState.InProgress;
 
 			game.ScoreRender = false;
 			game.ComboRender = false;

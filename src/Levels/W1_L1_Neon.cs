@@ -29,7 +29,7 @@ namespace Pelravo.Levels
             numBlocks = 64;
             // The block mesh is loaded from the content directory, with Path.Combine joining the
             // folder and the asset name.
-            instancedModel = Pelravo.Game.BaseGame.Content.Load<InstancedModel>(Path.Combine(Helpers.Directories.ContentDirectory, "rounded_cube"));
+            instancedModel = BaseGame.Content.Load<InstancedModel>(Path.Combine(Helpers.Directories.ContentDirectory, "rounded_cube"));
             PreTint = new Vector4(1, 1, 0, 0.45f);
             PostTint = new Vector4(0, 0, 0, 0);
             particleRing = new ParticleRing(100, new Vector4(1, 1, 0, 1));

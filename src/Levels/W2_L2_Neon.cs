@@ -44,7 +44,7 @@ namespace Pelravo.Levels
             Sound.Play(SoundFiles.Twilight);
             game.textColour = Color.White;
             game.Background = new NeonBackground();
-            game.SkyCube.SkyCube = Shaders.SkyCube.Neon;
+            game.SkyCube.SkyCube = SkyCube.Neon;
             game.Renderer = YourGame.NeonRenderer;
             base.Initialise();
         }

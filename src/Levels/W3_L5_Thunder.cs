@@ -46,7 +46,7 @@ namespace Pelravo.Levels
         /// time to it.
         /// </summary>
         protected float LightningTime = 700;
-        protected Rectangle SourceLightning = new Microsoft.Xna.Framework.Rectangle(0, 0, 369, 412);
+        protected Rectangle SourceLightning = new Rectangle(0, 0, 369, 412);
         protected Rectangle DestLightning;
         protected Graphics.ParticleFirework PlayerExplosion;
         #region Constructor

@@ -32,7 +32,7 @@ namespace Pelravo.Levels
             Sound.Play(SoundFiles.Interference);
             Sound.PlayStatic();
             game.Background = new Background();
-            game.SkyCube.SkyCube = Shaders.SkyCube.Blocky;
+            game.SkyCube.SkyCube = SkyCube.Blocky;
             game.Renderer = YourGame.BlockyRenderer;
             base.Initialise();
         }
