@@ -300,8 +300,7 @@ namespace Pelravo.Levels
             // Initialise instances to a list of ObjectInstances
             for (int i = 0; i < numBlocks; i++)
             {
-                var instance = new ObjectInstance();
-                instances.Add(instance);
+                instances.Add(new ObjectInstance());
                 instances[i].Scale = new Vector3(scaleFactor, scaleFactor, scaleFactor);
 
                 // The box runs from -30 * scale - 5 to +30 * scale + 5 on x and z, and down to y =

@@ -43,8 +43,7 @@ namespace Pelravo.Levels
              // then the camera is re-synced to the new position.
              startInstance.Position = new Vector3(0,900,0);
              startInstance.ScaleY = 20;
-            Vector3 playerPosition = new Vector3(0, 1020, 0);
-            game.Player.Position = playerPosition;
+            game.Player.Position = new Vector3(0, 1020, 0);
             game.Player.PropagatePlayerPropertiesToCamera();
             game.Player.Camera.Reset();
             float radius = 90;
